@@ -112,7 +112,7 @@ namespace SquidgetSnatcher
 
             BodyDef.FixedRotation = true;
 
-            net = new NetObject(world, Sprites.netTexture, pos / Constants.PTM_RATIO);
+            net = new NetObject(world, Sprites.netTexture, pos / SceneWorld.P2M);
 
             // body shape (for axis-aligned, semi-small dude)
             shapeDef = new PolygonDef();
@@ -120,7 +120,7 @@ namespace SquidgetSnatcher
             shapeDef.Density = 1.0f;
             shapeDef.Friction = 0.0f;
             dudeName = "Dude_Body"; shapeDef.UserData = dudeName; 
-            BodyDef.Position = Utils.Convert(pos / Constants.PTM_RATIO);
+            BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
             shapes.Add(shapeDef);
 
             // ground sensors: width and height of sensor
@@ -204,7 +204,7 @@ namespace SquidgetSnatcher
                         power = Math.Min(Vector2.Distance(mousePos, initMousePos) / 50, 10);
                         int i = 1;
                         if (!facingRight) { i = -1; }
-                        scene.addSquidget(new Vector2(Body.GetPosition().X * Constants.PTM_RATIO, Body.GetPosition().Y * Constants.PTM_RATIO) + new Vector2(15 * i, -45), startPos, 
+                        scene.addSquidget(new Vector2(Body.GetPosition().X * SceneWorld.P2M, Body.GetPosition().Y * SceneWorld.P2M) + new Vector2(15 * i, -45), startPos, 
                             direction * power * 1.5f, res);
                         if (GameEngine.musicOn) Sounds.whoosh.Play();
                     }
@@ -493,7 +493,7 @@ namespace SquidgetSnatcher
                     windup.X = (int) (netWindupFrame * SECTORWIDTH_THROW_NET);
                     windup.Y = 0; windup.Width = 336; windup.Height = 341;
                     batch.Begin();
-                    batch.Draw(Sprites.netThrowing, (Position + netPosThrowing) * Constants.PTM_RATIO - scene.cameraPos, windup, Color.White, 0.0f, netOrigin, DUDE_SCALE, facing, 1.0f);
+                    batch.Draw(Sprites.netThrowing, (Position + netPosThrowing) * SceneWorld.P2M - scene.cameraPos, windup, Color.White, 0.0f, netOrigin, DUDE_SCALE, facing, 1.0f);
                     batch.End();
                     test = false;
                 }
@@ -501,15 +501,15 @@ namespace SquidgetSnatcher
                 if (test == true)
                 {
                     batch.Begin();
-                    batch.Draw(Sprites.netTexture, (Position + netPosStand) * Constants.PTM_RATIO - scene.cameraPos, null, Color.White, rot, netOrigin, 0.2f, facing, 1.0f);
+                    batch.Draw(Sprites.netTexture, (Position + netPosStand) * SceneWorld.P2M - scene.cameraPos, null, Color.White, rot, netOrigin, 0.2f, facing, 1.0f);
                     batch.End();
                 }
                 batch.Begin();
-                Vector2 dudePos = new Vector2(Position.X, Position.Y + 0.06f) * Constants.PTM_RATIO - scene.cameraPos;
+                Vector2 dudePos = new Vector2(Position.X, Position.Y + 0.06f) * SceneWorld.P2M - scene.cameraPos;
                 batch.Draw(dudeTexture, dudePos, rectangle, col, Angle, origin, DUDE_SCALE, facing, 1.0f);
                 if (State == DudeState.STATE_THROWING && !initMousePos.Equals(Vector2.Zero))
                 {
-                    Vector2 powerPos2 = powerPos * Constants.PTM_RATIO - scene.cameraPos;
+                    Vector2 powerPos2 = powerPos * SceneWorld.P2M - scene.cameraPos;
                     int left = FacingRight ? (int)dudePos.X : (int)powerPos2.X;
                     Texture2D preview = Sprites.yellowThrown;
                     Texture2D cursorLineImage;
@@ -638,7 +638,7 @@ namespace SquidgetSnatcher
             if (keyState.IsKeyDown(Keys.W))                                                 return DudeState.STATE_JUMPING;                      // rudimentary jump
             if ((mouseState.LeftButton == ButtonState.Pressed || mouseState.RightButton == ButtonState.Pressed))
             {
-                if (isClickInGame() && CanThrow() && (scene.editorMode == SceneWorld.EditorMode.NORMAL))
+                if (isClickInGame() && CanThrow() && (scene.editorMode == SceneWorld.EditorMode.NONE))
                 {
                     return DudeState.STATE_THROWING;        // this only works when in the game window and not in menu area
                 }

@@ -11,7 +11,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -647,12 +646,13 @@ namespace SquidgetSnatcher
             var d = new System.IO.DirectoryInfo("Levels");
             System.IO.FileInfo[] Files = null;
             Files = d.GetFiles("*.xml");
+            Array.Sort(Files, (a, b) => string.CompareOrdinal(a.Name, b.Name));
             LEVELS = new string[Files.Length];
             for(int x = 0; x < Files.Length; x++)
             {
-                // Each entry is the Levels prefix plus the bare file name, so the path stays
+                // Each entry is the Levels folder plus the bare file name, so the path stays
                 // relative to the working directory.
-                LEVELS[x] = "Levels\\" + Files[x].Name;
+                LEVELS[x] = System.IO.Path.Combine("Levels", Files[x].Name);
             }
         }
 

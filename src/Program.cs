@@ -4,8 +4,14 @@ namespace SquidgetSnatcher
     {
         static void Main(string[] args)
         {
-            using (GameEngine game = new GameEngine())
+            using (GameEngine game = GameEngine.Instance)
             {
+                // "editor" opens the level editor instead of the main menu.
+                if (args.Length > 0 && args[0] == "editor")
+                {
+                    GameEngine.state = GameEngine.GameState.EDITOR;
+                    game.firstEdit = true;
+                }
                 game.Run();
             }
         }

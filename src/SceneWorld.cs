@@ -18,6 +18,7 @@ namespace SquidgetSnatcher
     {
         protected const float MARGIN_WIDTH = 10.0f;
         protected const float MARGIN_HEIGHT = 50.0f;
+        public const float P2M = 50.0f; // pixels per physics unit
         public const int HEALTH_COOLDOWN = 100;
         public const int HEALTH_GAIN_COOLDOWN = 60;
 
