@@ -84,6 +84,37 @@ namespace SquidgetSnatcher.Tests
             });
         }
 
+        /// <summary>
+        /// The scene that the game is playing or editing.
+        /// </summary>
+        public static SceneWorld Scene
+        {
+            get { return (SceneWorld)typeof(GameEngine).GetField("scene", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game); }
+        }
+
+        /// <summary>
+        /// Builds a level as the game does when one is chosen on the load map, with no input held.
+        /// </summary>
+        public static SceneWorld Play(int level)
+        {
+            Keys();
+            Run(() =>
+            {
+                GameEngine.CURRENT_LEVEL = level;
+                GameEngine.state = GameEngine.GameState.NEW_GAME;
+                GameEngine.musicOn = true;
+                Game.isPaused = false;
+                Game.isPauseControl = false;
+                GameEngine.resetGame = false;
+                GameEngine.justWon = false;
+                foreach (string countdown in new[] { "winCountdown", "deathCountdown" })
+                    typeof(GameEngine).GetField(countdown, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, 0);
+                Game.LevelSelect();
+            });
+            Frames(30);
+            return Scene;
+        }
+
         public static void Keys(params Keys[] keys)
         {
             Run(() => setKeys.Invoke(null, new object[] { new List<Keys>(keys) }));
@@ -111,6 +142,30 @@ namespace SquidgetSnatcher.Tests
             Frames(1);
             Mouse(x, y, false);
             Frames(1);
+        }
+
+        /// <summary>
+        /// Holds the keys for a number of frames, then lets them go for one.
+        /// </summary>
+        public static void Hold(int frames, params Keys[] keys)
+        {
+            Keys(keys);
+            Frames(frames);
+            Keys();
+            Frames(1);
+        }
+
+        /// <summary>
+        /// A mouse drag from one point to another and a release, as the dude's throw is aimed.
+        /// </summary>
+        public static void Drag(int x1, int y1, int x2, int y2)
+        {
+            Mouse(x1, y1, true);
+            Frames(3);
+            Mouse(x2, y2, true);
+            Frames(5);
+            Mouse(x2, y2, false);
+            Frames(30);
         }
     }
 }
