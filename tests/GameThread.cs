@@ -121,16 +121,20 @@ namespace SquidgetSnatcher.Tests
         }
 
         /// <summary>
-        /// The game reads the real pointer, so this moves it over the window and presses or
-        /// releases its left button through the X server (xdotool).
+        /// The game reads the real pointer, so this moves it over the window, lets one frame draw
+        /// it there (the game hit-tests the position of the last Draw), then presses or releases
+        /// the left button through the X server (xdotool).
         /// </summary>
         public static void Mouse(int x, int y, bool pressed)
         {
             Run(() => Microsoft.Xna.Framework.Input.Mouse.SetPosition(x, y));
+            Frames(1);
             using (System.Diagnostics.Process xdotool = System.Diagnostics.Process.Start("xdotool", pressed ? "mousedown 1" : "mouseup 1"))
             {
                 xdotool.WaitForExit();
             }
+            // SDL reads the button state again only after the pointer has been warped.
+            Run(() => Microsoft.Xna.Framework.Input.Mouse.SetPosition(x, y));
         }
 
         /// <summary>
