@@ -89,6 +89,21 @@ namespace SquidgetSnatcher.Tests
         }
 
         [Fact]
+        public void LevelFilesListInOrderAndEveryLevelBuilds()
+        {
+            GameThread.Frames(1);
+            Assert.Equal(20, GameEngine.LEVELS.Length);
+            Assert.EndsWith("level10_ICICLE.xml", GameEngine.LEVELS[10]);
+            for (int level = 1; level < GameEngine.LEVELS.Length; level++)
+            {
+                SceneWorld scene = GameThread.Play(level);
+                Assert.NotNull(scene.dude);
+                Assert.False(scene.Fail);
+            }
+            Assert.Equal(SceneWorld.WorldType.LAVA, GameThread.Scene.type);
+        }
+
+        [Fact]
         public void ControlsScreenOpensAndBackReturns()
         {
             ToMainMenu();
