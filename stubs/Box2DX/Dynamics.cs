@@ -233,7 +233,7 @@ namespace Box2DX.Dynamics
             this.doSleep = doSleep;
             world.ContactManager.PreSolve = (Contact contact, ref Manifold oldManifold) =>
             {
-                contact.Enabled = Collides(new ShapePair(contact.FixtureA, contact.FixtureB), pairs);
+                contact.Enabled = Collides(new ShapePair(contact.FixtureA, contact.FixtureB));
             };
         }
 
@@ -290,7 +290,7 @@ namespace Box2DX.Dynamics
                 ShapePair pair = new ShapePair(c.FixtureA, c.FixtureB);
                 if (Overlap(c.FixtureA, c.FixtureB) && !overlapping.ContainsKey(pair))
                 {
-                    overlapping[pair] = Collides(pair, pairs);
+                    overlapping[pair] = Collides(pair);
                 }
             }
             pairs = overlapping;
@@ -341,13 +341,13 @@ namespace Box2DX.Dynamics
         }
 
         // The filter's answer for a pair, asked for when the pair is new.
-        private bool Collides(ShapePair pair, Dictionary<ShapePair, bool> known)
+        private bool Collides(ShapePair pair)
         {
             bool collides;
-            if (!known.TryGetValue(pair, out collides))
+            if (!pairs.TryGetValue(pair, out collides))
             {
                 collides = filter.ShouldCollide((Shape)pair.A.Tag, (Shape)pair.B.Tag);
-                known[pair] = collides;
+                pairs[pair] = collides;
             }
             return collides;
         }
