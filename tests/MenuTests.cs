@@ -44,11 +44,12 @@ namespace SquidgetSnatcher.Tests
         }
 
         [Fact]
-        public void IntroEndsOnTheClicksOfItsLastScreens()
+        public void TimedIntroEndsOnTheClicksOfItsLastScreens()
         {
             ToMainMenu();
             GameThread.Click(700, 250);
-            GameThread.Run(() => GameThread.Game.introScreen = 18);
+            GameThread.Frames(2700);
+            Assert.Equal(18, GameThread.Game.introScreen);
             GameThread.Click(500, 300);
             Assert.Equal(18, GameThread.Game.introScreen);
             GameThread.Click(870, 510);
