@@ -109,7 +109,7 @@ namespace SquidgetSnatcher
                         state = EditState.NORMAL;
                         ClickCheck();
                     }
-                    PhysicsObject po = scene.getMouseObject();
+                    PhysicsObject po = (mousePos.X < 150) ? null : scene.getMouseObject();
                     if (po != null)
                     {
                         if (po.type != PhysicsObject.ObjectType.FAKE_DIRT)
@@ -501,9 +501,10 @@ namespace SquidgetSnatcher
         {
             if (mousePos.X > 45 && mousePos.X < 105)
             {
-                if (mouseObj != null)
+                if (mouseObj != null && mouseObj.type != PhysicsObject.ObjectType.FAKE_DIRT)
                     mouseObj.RemoveFromWorld();
                 mouseObj = null;
+                isFake = false;
                 if (mousePos.Y > 50 && mousePos.Y < 110)
                 {
                     switch (pane)

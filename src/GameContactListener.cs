@@ -306,8 +306,8 @@ namespace SquidgetSnatcher
                 if (System.Math.Abs(shape2.GetBody().GetPosition().X - shape1.GetBody().GetPosition().X) < 1f)
                 {
                     scene.Win = true;
+                    MediaPlayer.Stop();
                 }
-                MediaPlayer.Stop();
             }
 
             //water physics

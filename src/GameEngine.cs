@@ -838,12 +838,12 @@ namespace SquidgetSnatcher
                 }
                 else if (mousePosition.X > 770 && mousePosition.X < 820 && mousePosition.Y > 120 && mousePosition.Y < 160)
                 {
-                    CURRENT_LEVEL = 18;
+                    CURRENT_LEVEL = 17;
                     state = GameState.NEW_GAME;
                 }
                 else if (mousePosition.X > 805 && mousePosition.X < 855 && mousePosition.Y > 160 && mousePosition.Y < 200)
                 {
-                    CURRENT_LEVEL = 17;
+                    CURRENT_LEVEL = 18;
                     state = GameState.NEW_GAME;
                 }
                 else if (mousePosition.X > 785 && mousePosition.X < 835 && mousePosition.Y > 65 && mousePosition.Y < 105)

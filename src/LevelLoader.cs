@@ -4,6 +4,7 @@ using Box2DX.Dynamics;
 using System;
 using Microsoft.Xna.Framework.Graphics;
 using Box2DX.Collision;
+using System.Globalization;
 
 namespace SquidgetSnatcher
 {
@@ -154,11 +155,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("size"))
                 {
@@ -181,11 +182,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("size"))
                 {
@@ -210,19 +211,19 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("range"))
                 {
-                    range = (float)Convert.ToDouble(xn.InnerText);
+                    range = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("max"))
                 {
-                    max = (float)Convert.ToDouble(xn.InnerText);
+                    max = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("respawn"))
                 {
@@ -261,11 +262,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);
@@ -283,11 +284,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("cols"))
                 {
@@ -313,11 +314,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("cols"))
                 {
@@ -342,11 +343,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);
@@ -366,19 +367,19 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("basketx"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("baskety"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("doorx"))
                 {
-                    dx = (float)Convert.ToDouble(xn.InnerText);
+                    dx = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("doory"))
                 {
-                    dy = (float)Convert.ToDouble(xn.InnerText);
+                    dy = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);
@@ -397,11 +398,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);
@@ -419,11 +420,11 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("x"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("y"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);
@@ -444,23 +445,23 @@ namespace SquidgetSnatcher
             {
                 if (xn.Name.Equals("buttonx"))
                 {
-                    x = (float)Convert.ToDouble(xn.InnerText);
+                    x = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("buttony"))
                 {
-                    y = (float)Convert.ToDouble(xn.InnerText);
+                    y = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("doorx"))
                 {
-                    dx = (float)Convert.ToDouble(xn.InnerText);
+                    dx = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("doory"))
                 {
-                    dy = (float)Convert.ToDouble(xn.InnerText);
+                    dy = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
                 else if (xn.Name.Equals("time"))
                 {
-                    time = (float)Convert.ToDouble(xn.InnerText);
+                    time = (float)Convert.ToDouble(xn.InnerText, CultureInfo.InvariantCulture);
                 }
             }
             Vector2 pos = new Vector2(x, y);

@@ -10,6 +10,7 @@
  */
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 namespace SquidgetSnatcher
 {
@@ -62,8 +63,8 @@ namespace SquidgetSnatcher
             writer.WriteStartElement("dude");
             // Exactly one dude element is written, its position scaled from physics units to
             // pixels.
-            writer.WriteElementString("x", (scene.dude.Position.X * SceneWorld.P2M).ToString());
-            writer.WriteElementString("y", (scene.dude.Position.Y * SceneWorld.P2M).ToString());
+            writer.WriteElementString("x", (scene.dude.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+            writer.WriteElementString("y", (scene.dude.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
             writer.WriteEndElement();
            
             // Write the platforms
@@ -71,8 +72,8 @@ namespace SquidgetSnatcher
             {
                 writer.WriteStartElement("platform");
                 // Platforms keep their grid position and tile count, not a pixel position.
-                writer.WriteElementString("x", platform.gridPos.X.ToString());
-                writer.WriteElementString("y", platform.gridPos.Y.ToString());
+                writer.WriteElementString("x", platform.gridPos.X.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", platform.gridPos.Y.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("size", platform.size.ToString());
                 writer.WriteEndElement();
             }
@@ -81,8 +82,8 @@ namespace SquidgetSnatcher
             foreach (WaterObject water in scene.waterList)
             {
                 writer.WriteStartElement("water");
-                writer.WriteElementString("x", water.gridPos.X.ToString());
-                writer.WriteElementString("y", water.gridPos.Y.ToString());
+                writer.WriteElementString("x", water.gridPos.X.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", water.gridPos.Y.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("size", water.size.ToString());
                 writer.WriteEndElement();
             }
@@ -91,8 +92,8 @@ namespace SquidgetSnatcher
             foreach (DirtObject dirt in scene.dirtList)
             {
                 writer.WriteStartElement("dirt");
-                writer.WriteElementString("x", dirt.gridPos.X.ToString());
-                writer.WriteElementString("y", dirt.gridPos.Y.ToString());
+                writer.WriteElementString("x", dirt.gridPos.X.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", dirt.gridPos.Y.ToString(CultureInfo.InvariantCulture));
                 // Dirt is stored as a block of cells, cols wide and rows tall, starting at its
                 // grid origin.
                 writer.WriteElementString("cols", dirt.cols.ToString());
@@ -104,8 +105,8 @@ namespace SquidgetSnatcher
             foreach (FakeDirtObject fakeDirt in scene.fakeDirtList)
             {
                 writer.WriteStartElement("fakeDirt");
-                writer.WriteElementString("x", fakeDirt.gridPos.X.ToString());
-                writer.WriteElementString("y", fakeDirt.gridPos.Y.ToString());
+                writer.WriteElementString("x", fakeDirt.gridPos.X.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", fakeDirt.gridPos.Y.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("cols", fakeDirt.cols.ToString());
                 writer.WriteElementString("rows", fakeDirt.rows.ToString());
                 writer.WriteEndElement();
@@ -135,10 +136,10 @@ namespace SquidgetSnatcher
                 }
                 
                 writer.WriteStartElement("squidget");
-                writer.WriteElementString("x", (squidget.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("y", (squidget.Position.Y * SceneWorld.P2M).ToString());
-                writer.WriteElementString("range", rangeStart.ToString());
-                writer.WriteElementString("max", max.ToString());
+                writer.WriteElementString("x", (squidget.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", (squidget.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("range", rangeStart.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("max", max.ToString(CultureInfo.InvariantCulture));
                 // bool.ToString writes the text True or False.
                 writer.WriteElementString("respawn", squidget.Respawn.ToString());
                 writer.WriteElementString("color", color);
@@ -149,8 +150,8 @@ namespace SquidgetSnatcher
             foreach (SignObject sign in scene.signList)
             {
                 writer.WriteStartElement("sign");
-                writer.WriteElementString("x", (sign.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("y", (sign.Position.Y * SceneWorld.P2M).ToString());
+                writer.WriteElementString("x", (sign.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", (sign.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
                 writer.WriteEndElement();
             }
 
@@ -160,10 +161,10 @@ namespace SquidgetSnatcher
                 writer.WriteStartElement("basket");
                 // Each basket is saved together with its linked door; these elements use the names
                 // basketx, baskety, doorx and doory instead of the plain x and y used elsewhere.
-                writer.WriteElementString("basketx", (basket.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("baskety", (basket.Position.Y * SceneWorld.P2M).ToString());  
-                writer.WriteElementString("doorx", (basket.door.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("doory", (basket.door.Position.Y * SceneWorld.P2M).ToString());  
+                writer.WriteElementString("basketx", (basket.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("baskety", (basket.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));  
+                writer.WriteElementString("doorx", (basket.door.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("doory", (basket.door.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));  
                 writer.WriteEndElement();
             }
 
@@ -171,8 +172,8 @@ namespace SquidgetSnatcher
             foreach (StalagmiteObject stalag in scene.stalagList)
             {
                 writer.WriteStartElement("stalag");
-                writer.WriteElementString("x", (stalag.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("y", (stalag.Position.Y * SceneWorld.P2M).ToString());
+                writer.WriteElementString("x", (stalag.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", (stalag.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
                 writer.WriteEndElement();
             }
 
@@ -180,8 +181,8 @@ namespace SquidgetSnatcher
             foreach (HeartObject heart in scene.heartList)
             {
                 writer.WriteStartElement("heart");
-                writer.WriteElementString("x", (heart.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("y", (heart.Position.Y * SceneWorld.P2M).ToString());
+                writer.WriteElementString("x", (heart.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("y", (heart.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
                 writer.WriteEndElement();
             }
 
@@ -189,12 +190,12 @@ namespace SquidgetSnatcher
             foreach (ButtonObject button in scene.buttonList)
             {
                 writer.WriteStartElement("button");
-                writer.WriteElementString("buttonx", (button.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("buttony", (button.Position.Y * SceneWorld.P2M).ToString());
-                writer.WriteElementString("doorx", (button.door.Position.X * SceneWorld.P2M).ToString());
-                writer.WriteElementString("doory", (button.door.Position.Y * SceneWorld.P2M).ToString());  
+                writer.WriteElementString("buttonx", (button.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("buttony", (button.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("doorx", (button.door.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("doory", (button.door.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));  
                 // Buttons store their door's position and also the timer value.
-                writer.WriteElementString("time", button.timer.ToString());
+                writer.WriteElementString("time", button.timer.ToString(CultureInfo.InvariantCulture));
                 writer.WriteEndElement();
             }
 

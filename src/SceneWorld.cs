@@ -440,6 +440,7 @@ namespace SquidgetSnatcher
                     }
                     yellowSquidgetStickList.Clear();
                     objectStickList.Clear();
+                    contactPointList.Clear();
                     #endregion
 
                     if (GameEngine.CURRENT_LEVEL == 19)
@@ -577,7 +578,7 @@ namespace SquidgetSnatcher
                 editor.Update();
             }
 
-            if (Keyboard.GetState().IsKeyDown(Keys.D0))
+            if (gameMode != GameMode.PLAY && Keyboard.GetState().IsKeyDown(Keys.D0))
             {
                 LevelSaver.SaveLevel("Content//Levels//level10_ICICLE.xml", this);
             }
@@ -993,13 +994,13 @@ namespace SquidgetSnatcher
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceMountain1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceClouds,
-                new Vector2((float)-(IceCloudDisplace.X + CloudDisplace.X % 1000f),
+                new Vector2((float)-((IceCloudDisplace.X + CloudDisplace.X) % 1000f),
                 - IceCloudDisplace.Y), 
                 new Rectangle(0, 0, Sprites.bgIceClouds.Width, Sprites.bgIceClouds.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceClouds.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceClouds,
-                new Vector2((float)-(IceCloudDisplace.X + CloudDisplace.X % 1000f) + 1000,
+                new Vector2((float)-((IceCloudDisplace.X + CloudDisplace.X) % 1000f) + 1000,
                 - IceCloudDisplace.Y),
                 new Rectangle(0, 0, Sprites.bgIceClouds.Width, Sprites.bgIceClouds.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceClouds.Width, SpriteEffects.None, 0);
@@ -1047,12 +1048,12 @@ namespace SquidgetSnatcher
             sprite.Draw(Sprites.lavafront,
                 new Vector2((float)-(Lava1Displace.X % 1000f), 0),
                 new Rectangle(0, 0, Sprites.lavafront.Width, Sprites.lavafront.Height),
-                Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
+                Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavafront.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.lavafront,
                 new Vector2((float)-(Lava1Displace.X % 1000f) + 1000, 0),
                 new Rectangle(0, 0, Sprites.lavafront.Width, Sprites.lavafront.Height),
-                Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
+                Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavafront.Width, SpriteEffects.None, 0);
         }
 
         /* Inventory bar drawing function */

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
@@ -90,6 +91,15 @@ namespace SquidgetSnatcher.Tests
             GameThread.Click(75, 420);
             GameThread.Click(700, 100);
             Assert.Single(scene.fakeDirtList);
+
+            // Fake dirt picked up, then a platform chosen in its place and put down.
+            int platforms = scene.platformList.Count;
+            GameThread.Click(75, 420);
+            GameThread.Click(75, 160);
+            GameThread.Click(75, 80);
+            GameThread.Click(600, 300);
+            Assert.Equal(platforms + 1, scene.platformList.Count);
+            Assert.Single(scene.fakeDirtList);
         }
 
         [Fact]
@@ -109,8 +119,19 @@ namespace SquidgetSnatcher.Tests
             SceneWorld scene = StartEditor();
             HeartObject heart = scene.heartList[0];
             Vector2 onScreen = heart.Position * SceneWorld.P2M - scene.cameraPos;
+            Vector2 home = heart.Position;
             GameThread.Click(75, 500);
             Assert.Equal(EditorController.EditState.DESTROY, scene.editor.state);
+
+            // A click on the sidebar leaves destroy mode and spares what lies under it.
+            GameThread.Run(() => heart.Position = (scene.cameraPos + new Vector2(75, 80)) / SceneWorld.P2M);
+            GameThread.Click(75, 80);
+            Assert.Equal(EditorController.EditState.NORMAL, scene.editor.state);
+            Assert.Single(scene.heartList);
+            GameThread.Run(() => heart.Position = home);
+            GameThread.Click(75, 500);
+            GameThread.Click(75, 500);
+
             GameThread.Click((int)onScreen.X, (int)onScreen.Y);
             Assert.Empty(scene.heartList);
         }
@@ -161,6 +182,9 @@ namespace SquidgetSnatcher.Tests
         {
             string saved = Path.Combine("Content", "Levels", "level10_ICICLE.xml");
             File.Delete(saved);
+            GameThread.Play(1);
+            GameThread.Hold(1, Keys.D0);
+            Assert.False(File.Exists(saved));
             SceneWorld scene = StartEditor();
             GameThread.Hold(1, Keys.D0);
             Assert.True(File.Exists(saved));
@@ -170,24 +194,29 @@ namespace SquidgetSnatcher.Tests
         [Fact]
         public void SavedLevelLoadsBackIntoTheSameObjects()
         {
-            // One scene holding every kind of element: levels 2, 4, 5 and 6 loaded together.
+            // One scene holding every kind of element: levels 2, 4, 5 and 6 loaded together,
+            // saved and loaded where the decimal separator is a comma.
             SceneWorld scene = GameThread.Play(2);
-            GameThread.Run(() =>
-            {
-                foreach (int level in new[] { 4, 5, 6, 10 })
-                    LevelLoader.LoadLevel(GameEngine.LEVELS[level], scene);
-                LevelSaver.SaveLevel("roundtrip.xml", scene);
-            });
             string shipped = GameEngine.LEVELS[2];
+            CultureInfo culture = CultureInfo.CurrentCulture;
             SceneWorld loaded;
             try
             {
+                GameThread.Run(() =>
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                    foreach (int level in new[] { 4, 5, 6, 10 })
+                        LevelLoader.LoadLevel(GameEngine.LEVELS[level], scene);
+                    LevelSaver.SaveLevel("roundtrip.xml", scene);
+                });
+                Assert.DoesNotContain(",", File.ReadAllText("roundtrip.xml"));
                 GameEngine.LEVELS[2] = "roundtrip.xml";
                 loaded = GameThread.Play(2);
             }
             finally
             {
                 GameEngine.LEVELS[2] = shipped;
+                GameThread.Run(() => CultureInfo.CurrentCulture = culture);
             }
             Assert.Equal(scene.platformList.Select(p => p.gridPos), loaded.platformList.Select(p => p.gridPos));
             Assert.Equal(scene.waterList.Select(w => w.size), loaded.waterList.Select(w => w.size));

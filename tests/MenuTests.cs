@@ -87,6 +87,12 @@ namespace SquidgetSnatcher.Tests
             GameThread.Click(150, 450);
             Assert.Equal(GameEngine.GameState.NEW_GAME, GameEngine.state);
             Assert.Equal(2, GameEngine.CURRENT_LEVEL);
+
+            // Icon 17 is the one drawn and highlighted at x 770-820, y 120-160.
+            ToMainMenu();
+            GameThread.Click(750, 320);
+            GameThread.Click(795, 140);
+            Assert.Equal(17, GameEngine.CURRENT_LEVEL);
         }
 
         [Fact]

@@ -76,6 +76,7 @@ namespace SquidgetSnatcher.Tests
             GameThread.Frames(60);
             Assert.Equal(y, stuck.Position.Y, 1);
             Assert.True(stuck.Position.Y < 9.5f);
+            Assert.Empty(scene.contactPointList);
         }
 
         [Fact]
