@@ -110,22 +110,14 @@ namespace SquidgetSnatcher.Tests
             Assert.Equal(SceneWorld.WorldType.LAVA, GameThread.Scene.type);
         }
 
-        [Fact]
-        public void ControlsScreenOpensAndBackReturns()
+        [Theory]
+        [InlineData(700, 400, GameEngine.GameState.CONTROLS)]
+        [InlineData(200, 530, GameEngine.GameState.MEETSQUIDGETS)]
+        public void ControlsAndMeetTheSquidgetsOpenAndBackReturns(int x, int y, GameEngine.GameState screen)
         {
             ToMainMenu();
-            GameThread.Click(700, 400);
-            Assert.Equal(GameEngine.GameState.CONTROLS, GameEngine.state);
-            GameThread.Click(50, 10);
-            Assert.Equal(GameEngine.GameState.MAIN_MENU, GameEngine.state);
-        }
-
-        [Fact]
-        public void MeetTheSquidgetsOpensAndBackReturns()
-        {
-            ToMainMenu();
-            GameThread.Click(200, 530);
-            Assert.Equal(GameEngine.GameState.MEETSQUIDGETS, GameEngine.state);
+            GameThread.Click(x, y);
+            Assert.Equal(screen, GameEngine.state);
             GameThread.Click(50, 10);
             Assert.Equal(GameEngine.GameState.MAIN_MENU, GameEngine.state);
         }
