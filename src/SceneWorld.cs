@@ -411,7 +411,7 @@ namespace SquidgetSnatcher
                             }
                             else if (squid.SquidColor == SquidgetObject.SquidgetColor.RED)
                             {
-                                Active = (numActive == 1) ? RED_INV : Active;
+                                Active = (numActive == 1) ? 2 : Active;
                                 rInventoryList.Add(squid);
                             }
                             else if (squid.SquidColor == SquidgetObject.SquidgetColor.YELLOW)
@@ -470,10 +470,10 @@ namespace SquidgetSnatcher
                             buttonList.Remove(button);
                             buttonList.Add(new ButtonObject(this,
                                                             world,
-                                                            (button.Position * MARGIN_HEIGHT) + new Vector2(0, button.state == ButtonObject.ButtonState.NORMAL ? 12 : -12),
+                                                            (button.Position * P2M) + new Vector2(0, button.state == ButtonObject.ButtonState.NORMAL ? 12 : -12),
                                                             button.state == ButtonObject.ButtonState.NORMAL ? ButtonObject.ButtonState.PRESSED : ButtonObject.ButtonState.NORMAL,
                                                             button.timer,
-                                                            button.door.Position * SceneWorld.MARGIN_HEIGHT, button.type));
+                                                            button.door.Position * P2M, button.type));
                             button.RemoveFromWorld();
                         }
                     }
@@ -1071,20 +1071,20 @@ namespace SquidgetSnatcher
             spriteBatch.Draw(Sprites.inventory2, new Rectangle(85, 463, 22, 32), Color.White);
 
             // Draw Squidget heads
-            spriteBatch.Draw(Sprites.invYellow, new Rectangle(23, 115, HEALTH_COOLDOWN, 125), Color.White);
-            spriteBatch.Draw(Sprites.invRed, new Rectangle(24, 264, HEALTH_COOLDOWN, 80), Color.White);
-            spriteBatch.Draw(Sprites.invBlue, new Rectangle(23, 365, HEALTH_COOLDOWN, HEALTH_COOLDOWN), Color.White);
+            spriteBatch.Draw(Sprites.invYellow, new Rectangle(23, 115, 100, 125), Color.White);
+            spriteBatch.Draw(Sprites.invRed, new Rectangle(24, 264, 100, 80), Color.White);
+            spriteBatch.Draw(Sprites.invBlue, new Rectangle(23, 365, 100, 100), Color.White);
 
             switch (active) // SQUIDGET SELECTED DISPLAY
             {
                 case 1:
-                    spriteBatch.Draw(Sprites.invYellowGlow, new Rectangle(23, 115, HEALTH_COOLDOWN, 125), Color.White); break;
+                    spriteBatch.Draw(Sprites.invYellowGlow, new Rectangle(23, 115, 100, 125), Color.White); break;
                 case 2:
-                    spriteBatch.Draw(Sprites.invRedGlow, new Rectangle(24, 264, HEALTH_COOLDOWN, 80), Color.White); break;
+                    spriteBatch.Draw(Sprites.invRedGlow, new Rectangle(24, 264, 100, 80), Color.White); break;
                 case 3:
-                    spriteBatch.Draw(Sprites.invBlueGlow, new Rectangle(23, 365, HEALTH_COOLDOWN, HEALTH_COOLDOWN), Color.White); break;
+                    spriteBatch.Draw(Sprites.invBlueGlow, new Rectangle(23, 365, 100, 100), Color.White); break;
                 default:
-                    spriteBatch.Draw(Sprites.invYellowGlow, new Rectangle(23, 115, HEALTH_COOLDOWN, 125), Color.White); break;
+                    spriteBatch.Draw(Sprites.invYellowGlow, new Rectangle(23, 115, 100, 125), Color.White); break;
             }
 
             // Draw Counters inside inventory
@@ -1134,70 +1134,70 @@ namespace SquidgetSnatcher
             {
                 case 1:
                     // Back layer.
-                    spriteBatch.Draw(Sprites.tutorialRL, (new Vector2(2.2f, 3.17f))* SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), SceneWorld.CAVE_VOLUME, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialRR, (new Vector2(5.2f, 3.3f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), SceneWorld.CAVE_VOLUME, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialJ, (new Vector2(12.2f, 3.17f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), SceneWorld.CAVE_VOLUME, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(13.5f, 9.4f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(15.5f, 7.4f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialC, (new Vector2(18, 2.7f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.catchtxt, (new Vector2(19.9f, 2.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialA, (new Vector2(35.0f, 2.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.32f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialT, (new Vector2(40.0f, 2.2f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.throwtxt, (new Vector2(39, 0)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.aimtxt, (new Vector2(34, 1)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.throw2txt, (new Vector2(41, 1)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.pausetxt, (new Vector2(27.0f, 4.5f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.resettxt, (new Vector2(27.0f, 5.5f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialYB, (new Vector2(47.1f, 7.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(45.5f, 6.9f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.selecttothrowtxt, new Vector2(50.0f, -0.7f) * MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialI, (new Vector2(50.0f, 0.7f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.clickselecttxt, new Vector2(52.0f, 1.7f) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialRB, new Vector2(59.5f, 4.9f) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), SceneWorld.ICEMOUNTAIN_VOLUME, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowdown, new Vector2(59.6f, 2.9f) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialRL, (new Vector2(2.2f, 3.17f))* P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.4f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialRR, (new Vector2(5.2f, 3.3f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.4f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialJ, (new Vector2(12.2f, 3.17f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.4f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(13.5f, 9.4f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(15.5f, 7.4f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialC, (new Vector2(18, 2.7f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.catchtxt, (new Vector2(19.9f, 2.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialA, (new Vector2(35.0f, 2.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.32f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialT, (new Vector2(40.0f, 2.2f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.throwtxt, (new Vector2(39, 0)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.aimtxt, (new Vector2(34, 1)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.throw2txt, (new Vector2(41, 1)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.pausetxt, (new Vector2(27.0f, 4.5f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.resettxt, (new Vector2(27.0f, 5.5f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialYB, (new Vector2(47.1f, 7.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(45.5f, 6.9f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.selecttothrowtxt, new Vector2(50.0f, -0.7f) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialI, (new Vector2(50.0f, 0.7f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.clickselecttxt, new Vector2(52.0f, 1.7f) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialRB, new Vector2(59.5f, 4.9f) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.3f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowdown, new Vector2(59.6f, 2.9f) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
                     break;
                 case 2:
-                    spriteBatch.Draw(Sprites.tutorialB, (new Vector2(0.2f, 5.17f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(9.1f, 10.8f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(9.6f, 8.3f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(26f, 10.8f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(26.5f, 8.3f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(30f, 10.8f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(30.5f, 8.3f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialB, (new Vector2(0.2f, 5.17f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(9.1f, 10.8f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(9.6f, 8.3f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(26f, 10.8f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(26.5f, 8.3f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tutorialBP, (new Vector2(30f, 10.8f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(30.5f, 8.3f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
                     break;
                 case 5:
-                    spriteBatch.Draw(Sprites.valley_cave_back, (new Vector2(80.6f, 0.17f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.valley_cave_back, (new Vector2(80.6f, 0.17f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
                     break;
                 case 6:
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(10.5f, 1.8f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.questionmark, (new Vector2(19.75f, -6f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.25f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(10.5f, 1.8f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.questionmark, (new Vector2(19.75f, -6f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.25f, SpriteEffects.None, 1f);
                     break;
                 case 8:
-                    spriteBatch.Draw(Sprites.cave_ice_back, (new Vector2(32.85f, -33.16f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.cave_ice_back, (new Vector2(32.85f, -33.16f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
                     break;
                 case 11:
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(50, -27)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(60, -27)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(70, -27)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(50, -27)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(60, -27)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(70, -27)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
                 case 12:
-                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(49, -36)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowright, (new Vector2(49, -36)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
                 case 14:
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(51.7f, -20.7f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(51.7f, -15.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(51.7f, -20.7f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(51.7f, -15.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1f);
                     break;
                 case 15:
-                    spriteBatch.Draw(Sprites.cloud_lava_back, (new Vector2(55, -25)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(63.75f, -30)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.cloud_lava_back, (new Vector2(55, -25)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowdown, (new Vector2(63.75f, -30)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
                 case 17:
-                    spriteBatch.Draw(GetLavaflowTexture(), (new Vector2(10.3f, -20.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(GetLavaflowTexture(), (new Vector2(28.3f, -20.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(GetLavaflowTexture(), (new Vector2(10.3f, -20.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(GetLavaflowTexture(), (new Vector2(28.3f, -20.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
                 case 18:
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(147.5f, 0.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(153.3f, -2.5f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(147.5f, 0.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.arrowup, (new Vector2(153.3f, -2.5f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.35f, SpriteEffects.None, 1f);
                     break;
                 case 19:
                     updateMove();
@@ -1213,20 +1213,20 @@ namespace SquidgetSnatcher
             spriteBatch.Begin();
             switch (GameEngine.CURRENT_LEVEL)
             {
-                case 5: spriteBatch.Draw(Sprites.valley_cave_front, (new Vector2(85.23f, 0.2f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
+                case 5: spriteBatch.Draw(Sprites.valley_cave_front, (new Vector2(85.23f, 0.2f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.5f, SpriteEffects.None, 1f);
                     break;
                 case 8:
-                    spriteBatch.Draw(Sprites.cave_ice_front, (new Vector2(37.1f, -33.13f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.53f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.cave_ice_front, (new Vector2(37.1f, -33.13f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 0.53f, SpriteEffects.None, 1f);
                     break;
                 case 12:
-                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(55.7f, -35.7f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(55.7f, -35.7f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
                 case 15:
-                    spriteBatch.Draw(Sprites.cloud_lava_front, (new Vector2(55, -25)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(54f, -20.0f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tcloud3, (new Vector2(59f, -19.5f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(64, -19.5f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
-                    spriteBatch.Draw(Sprites.tcloud3, (new Vector2(69, -20f)) * SceneWorld.MARGIN_HEIGHT - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.cloud_lava_front, (new Vector2(55, -25)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(54f, -20.0f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tcloud3, (new Vector2(59f, -19.5f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tcloud1, (new Vector2(64, -19.5f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(Sprites.tcloud3, (new Vector2(69, -20f)) * P2M - cameraPos, null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 1f);
                     break;
             }
             spriteBatch.End();
@@ -1289,7 +1289,7 @@ namespace SquidgetSnatcher
         {
             SpriteBatch spriteBatch = GameEngine.Instance.spriteBatch;
             Vector2 rot = Vector2.Zero;
-            Vector2 machinePos = new Vector2(35, -5) * SceneWorld.MARGIN_HEIGHT - cameraPos;
+            Vector2 machinePos = new Vector2(35, -5) * P2M - cameraPos;
 
             spriteBatch.Draw(Sprites.Mll1, machinePos + moveLL, null, Color.White, 0, rot, 1, SpriteEffects.None, 0);
             spriteBatch.Draw(Sprites.Mlr1, machinePos + moveLR, null, Color.White, 0, rot, 1, SpriteEffects.None, 0);
@@ -1330,12 +1330,12 @@ namespace SquidgetSnatcher
                 if (gameMode == GameMode.PLAY || gameMode == GameMode.PLAYTEST)
                 {
                     //Update Camera pos
-                    float height = Math.Min(dude.Body.GetPosition().Y * SceneWorld.MARGIN_HEIGHT - 250, 0f);
+                    float height = Math.Min(dude.Body.GetPosition().Y * P2M - 250, 0f);
                     float width = 0f;
                     if (GameEngine.CURRENT_LEVEL != 16)
-                        width = Math.Max(dude.Body.GetPosition().X * SceneWorld.MARGIN_HEIGHT - 570, -300);
+                        width = Math.Max(dude.Body.GetPosition().X * P2M - 570, -300);
                     else
-                        width = Math.Max(dude.Body.GetPosition().X * SceneWorld.MARGIN_HEIGHT - 570, -600);
+                        width = Math.Max(dude.Body.GetPosition().X * P2M - 570, -600);
                     
                     cameraPos = new Vector2(width, height);
                 }
@@ -1346,12 +1346,12 @@ namespace SquidgetSnatcher
                         cameraPos += new Vector2(0, -10f);
                     k = Keyboard.GetState();
                     if (k.IsKeyDown(Keys.S))
-                        cameraPos += new Vector2(0, MARGIN_WIDTH);
+                        cameraPos += new Vector2(0, 10f);
                     k = Keyboard.GetState();
                     if (k.IsKeyDown(Keys.A))
                         cameraPos += new Vector2(-10f, 0);
                     if (Keyboard.GetState().IsKeyDown(Keys.D))
-                        cameraPos += new Vector2(MARGIN_WIDTH, 0);
+                        cameraPos += new Vector2(10f, 0);
                     if (cameraPos.Y > 0)
                         cameraPos.Y = 0;
                 }
@@ -1403,7 +1403,7 @@ namespace SquidgetSnatcher
         {
             float newRangeStart = s.Body.GetPosition().X - s.rangeStart;
             float newRangeEnd = (s.rangeEnd - s.Body.GetPosition().X) + newRangeStart;
-            Vector2 vector2 = SceneWorld.MARGIN_HEIGHT * s.Position;
+            Vector2 vector2 = P2M * s.Position;
             SquidgetObject squid = new SquidgetObject(world, SquidgetObject.SquidgetState.TRANSFORMED, s.SquidColor, vector2, s.initPos, newRangeStart, newRangeEnd, s.canRespawn, s.SensorName, this);
             squidgetLifeRowList.Add(squid);
             yellowSquidgetStickList.Add(squid);
@@ -1532,7 +1532,7 @@ namespace SquidgetSnatcher
         public PhysicsObject getMouseObject()
         {
             AABB aabb = new AABB();
-            Vector2 vec = (mousePos + cameraPos) / MARGIN_HEIGHT;
+            Vector2 vec = (mousePos + cameraPos) / P2M;
             aabb.LowerBound.Set(vec.X - 0.01f, vec.Y - 0.01f);
             aabb.UpperBound.Set(vec.X + 0.01f, vec.Y + 0.01f);
             Shape[] shapes = new Shape[1];
@@ -1633,7 +1633,7 @@ namespace SquidgetSnatcher
         /// <returns>Position of the nearest block</returns>
         public static Vector2 gridFromPixel(Vector2 pixelPos)
         {
-            int blockWidth = SceneWorld.HEALTH_COOLDOWN;
+            int blockWidth = 100;
             int blockHeight = 40;
             float _x = (float)Math.Floor(pixelPos.X / (blockWidth * 0.75f));
             float _y = (float)Math.Floor(pixelPos.Y / (blockHeight * 0.75f));
