@@ -43,8 +43,8 @@ namespace SquidgetSnatcher
         
             sensorName = "Basket_Sensor";
             BodyDef.FixedRotation = true;
-            BodyDef.Position = Utils.Convert((pos) / 50.0f);
-            Vec2 offset = Utils.Convert(new Vector2(basketTexture.Width / 2, basketTexture.Height / 2) / 50.0f);
+            BodyDef.Position = Utils.Convert((pos) / SceneWorld.P2M);
+            Vec2 offset = Utils.Convert(new Vector2(basketTexture.Width / 2, basketTexture.Height / 2) / SceneWorld.P2M);
             PolygonDef bot = new PolygonDef();
             bot.Vertices[0] = Utils.Convert(new Vector2(0, 0)) - offset;
             bot.Vertices[1] = Utils.Convert(new Vector2(basketTexture.Width * 0.02f * 0.166666666666f, basketTexture.Height * 0.02f * 0.33333333333f)) - offset;
@@ -88,11 +88,11 @@ namespace SquidgetSnatcher
             Vector2 offset = new Vector2(basketTexture.Width / 2, basketTexture.Height / 2);
 
             sb.Begin();
-            sb.Draw(basketTexture, Position*50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, BASKET_SCALE, SpriteEffects.None, 1.0f);
-            sb.Draw(ropeTexture, Position * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, ROPE_OFFSET_Y), BASKET_SCALE, SpriteEffects.None, 1.0f);
-            sb.Draw(ropeTexture, Position * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, 435), BASKET_SCALE, SpriteEffects.None, 1.0f);
-            sb.Draw(ropeTexture, Position * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, 635), BASKET_SCALE, SpriteEffects.None, 1.0f);
-            sb.Draw(handleTexture, Position * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(0, HANDLE_OFFSET), BASKET_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(basketTexture, Position*SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, BASKET_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(ropeTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, ROPE_OFFSET_Y), BASKET_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(ropeTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, 435), BASKET_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(ropeTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(ROPE_OFFSET_X, 635), BASKET_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(handleTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset + new Vector2(0, HANDLE_OFFSET), BASKET_SCALE, SpriteEffects.None, 1.0f);
             sb.End();
 
             base.Draw();
@@ -114,7 +114,7 @@ namespace SquidgetSnatcher
 
         public override void Update(SceneWorld scene, float dt)
         {
-            this.Position = new Vector2(xPos / 50.0f,Position.Y);
+            this.Position = new Vector2(xPos / SceneWorld.P2M,Position.Y);
         }
 
         public void createPulley()

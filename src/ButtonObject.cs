@@ -80,7 +80,7 @@ namespace SquidgetSnatcher
                 shapeDef.Density = 0f;
 
                 BodyDef.FixedRotation = true;
-                BodyDef.Position = Utils.Convert(pos / 50f);
+                BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
                 shapes.Add(shapeDef);
 
                 PolygonDef shapeDef2 = new PolygonDef();
@@ -105,7 +105,7 @@ namespace SquidgetSnatcher
                 shapeDef.Density = 0f;
 
                 BodyDef.FixedRotation = true;
-                BodyDef.Position = Utils.Convert(pos / 50f);
+                BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
                 shapes.Add(shapeDef);
 
                 PolygonDef shapeDef2 = new PolygonDef();
@@ -141,7 +141,7 @@ namespace SquidgetSnatcher
             }
 
             spriteBatch.Begin();
-            spriteBatch.Draw(buttonTexture, Position * 50f - scene.cameraPos, source, Color.White,
+            spriteBatch.Draw(buttonTexture, Position * SceneWorld.P2M - scene.cameraPos, source, Color.White,
                    0, origin, BUTTON_SCALE, SpriteEffects.None, 1);
             spriteBatch.End();
             base.Draw();

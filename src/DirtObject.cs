@@ -28,11 +28,11 @@ namespace SquidgetSnatcher
             height = scene.block.Height;
             this.scene = scene;
             Vector2 topLeft = new Vector2(gridpos.X*width * 2 * DIRT_SCALE, gridpos.Y*height*DIRT_SCALE);
-            Vector2 pos = topLeft / 50.0f;
+            Vector2 pos = topLeft / SceneWorld.P2M;
             PolygonDef polyDef = new PolygonDef();
             polyDef.SetAsBox(width * cols * 0.015f, height * rows * 0.015f / 2);
             polyDef.Density = 0.0f;
-            this.BodyDef.Position = Utils.Convert(pos + new Vector2(cols * DIRT_SCALE * width / 50.0f, rows * DIRT_SCALE * height / 2 / 50.0f));
+            this.BodyDef.Position = Utils.Convert(pos + new Vector2(cols * DIRT_SCALE * width / SceneWorld.P2M, rows * DIRT_SCALE * height / 2 / SceneWorld.P2M));
             this.shapes.Add(polyDef);
             AddToWorld();
         }
@@ -40,7 +40,7 @@ namespace SquidgetSnatcher
         public override void Draw()
         {
             base.Draw();
-            Vector2 pos = Position - new Vector2(width * cols / 50.0f * DIRT_SCALE, height * rows / 50.0f * DIRT_SCALE / 2);
+            Vector2 pos = Position - new Vector2(width * cols / SceneWorld.P2M * DIRT_SCALE, height * rows / SceneWorld.P2M * DIRT_SCALE / 2);
             Vector2 offset = new Vector2(0, 0);
             SpriteBatch sb = GameEngine.Instance.spriteBatch;
             sb.Begin();
@@ -49,21 +49,21 @@ namespace SquidgetSnatcher
             {
                 for (int i = 0; i < cols; i++) 
                 {
-                    Vector2 imgPos = currPos + new Vector2(width / 50.0f * DIRT_SCALE * i*2, 0);
-                    sb.Draw(scene.block, imgPos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
-                    imgPos = imgPos + new Vector2(width / 50.0f*DIRT_SCALE, 0);
-                    sb.Draw(scene.block, imgPos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
+                    Vector2 imgPos = currPos + new Vector2(width / SceneWorld.P2M * DIRT_SCALE * i*2, 0);
+                    sb.Draw(scene.block, imgPos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
+                    imgPos = imgPos + new Vector2(width / SceneWorld.P2M*DIRT_SCALE, 0);
+                    sb.Draw(scene.block, imgPos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
                 }
-                currPos = currPos + new Vector2(0, height / 50.0f * DIRT_SCALE);
+                currPos = currPos + new Vector2(0, height / SceneWorld.P2M * DIRT_SCALE);
             }
             if (scene.grass != null)
             {
                 for (int i = 0; i < cols; i++)
                 {               
-                    Vector2 imgPos = pos + new Vector2(width / 50.0f * DIRT_SCALE * i * 2, 0);
-                    sb.Draw(scene.grass, imgPos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
-                    imgPos = imgPos + new Vector2(width / 50.0f * DIRT_SCALE, 0);
-                    sb.Draw(scene.grass, imgPos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
+                    Vector2 imgPos = pos + new Vector2(width / SceneWorld.P2M * DIRT_SCALE * i * 2, 0);
+                    sb.Draw(scene.grass, imgPos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
+                    imgPos = imgPos + new Vector2(width / SceneWorld.P2M * DIRT_SCALE, 0);
+                    sb.Draw(scene.grass, imgPos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, DIRT_SCALE, SpriteEffects.None, 1.0f);
                  }
             }
             sb.End();

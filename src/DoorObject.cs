@@ -39,7 +39,7 @@ namespace SquidgetSnatcher
             sensorName = "Door_Sensor";
             this.shapeDef.UserData = sensorName;
             BodyDef.FixedRotation = true;
-            BodyDef.Position = Utils.Convert((pos) / 50.0f);
+            BodyDef.Position = Utils.Convert((pos) / SceneWorld.P2M);
             shapes.Add(shapeDef);
             AddToWorld();
         }
@@ -59,7 +59,7 @@ namespace SquidgetSnatcher
             sensorName = "Door_Sensor";
             this.shapeDef.UserData = sensorName;
             BodyDef.FixedRotation = true;
-            BodyDef.Position = Utils.Convert((pos) / 50.0f);
+            BodyDef.Position = Utils.Convert((pos) / SceneWorld.P2M);
             shapes.Add(shapeDef);
             AddToWorld();
         }
@@ -69,7 +69,7 @@ namespace SquidgetSnatcher
             SpriteBatch sb = GameEngine.Instance.spriteBatch;
             Vector2 offset = new Vector2(doorTexture.Width / 2, doorTexture.Height / 2);
             sb.Begin();
-            sb.Draw(doorTexture, Position * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, DOOR_SCALE, SpriteEffects.None, 1.0f);
+            sb.Draw(doorTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, DOOR_SCALE, SpriteEffects.None, 1.0f);
             
             sb.End();
             base.Draw();
@@ -77,16 +77,16 @@ namespace SquidgetSnatcher
 
         public void MoveUp()
         {
-            if(Position.Y > yPos/50.0f - 3)
+            if(Position.Y > yPos/SceneWorld.P2M - 3)
                 Body.SetLinearVelocity(Utils.Convert(new Vector2(0, -3.0f)));
             else
-                this.Position = new Vector2(Position.X, yPos / 50.0f - 3);
+                this.Position = new Vector2(Position.X, yPos / SceneWorld.P2M - 3);
             return;
         }
 
         public override void Update(SceneWorld scene, float dt)
         {
-            this.Position = new Vector2(xPos / 50.0f ,Body.GetPosition().Y);
+            this.Position = new Vector2(xPos / SceneWorld.P2M ,Body.GetPosition().Y);
             if (ropeTexture == null)
                 ropeTexture = Sprites.rope;
             base.Update(scene, dt);

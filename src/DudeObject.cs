@@ -409,7 +409,7 @@ namespace SquidgetSnatcher
 
                 if (dudeTexture == Sprites.dudeRunning)
                 {
-                    origin = new Vector2(296 / 2f, 296 / 2f);
+                    origin = new Vector2(SECTORWIDTH / 2f, SECTORHEIGHT / 2f);
                     rectangle.X = (AnimationFrame % END_FRAME + 1) * SECTORWIDTH;
                     rectangle.Width = SECTORWIDTH;
                     if (FacingRight)
@@ -422,7 +422,7 @@ namespace SquidgetSnatcher
                 }
                 if (dudeTexture == Sprites.dudeCatching)
                 {
-                    origin = new Vector2(296 / 2f, 296 / 2f);
+                    origin = new Vector2(SECTORWIDTH / 2f, SECTORHEIGHT / 2f);
                     rectangle.X = (AnimationFrame % END_FRAME + 1) * SECTORWIDTH;
                     rectangle.Width = SECTORWIDTH;
                     
@@ -482,8 +482,8 @@ namespace SquidgetSnatcher
                 if ((State != DudeState.STATE_THROWING) && (!initMousePos.Equals(new Vector2(0, 0))))
                 {
                     origin = new Vector2(218, 268);
-                    rectangle.X = (AnimationFrame % END_FRAME_THROW + 1) * 437;
-                    rectangle.Width = 437;
+                    rectangle.X = (AnimationFrame % END_FRAME_THROW + 1) * SECTORWIDTH_THROW;
+                    rectangle.Width = SECTORWIDTH_THROW;
                     test = false;
                 }
                 if (State == DudeState.STATE_THROWING)

@@ -181,7 +181,7 @@ namespace SquidgetSnatcher
                 }
                 else if (state == EditState.MOVE_DUDE)
                 {
-                    scene.Dude.Position = (scene.cameraPos + mousePos) / 50f;
+                    scene.Dude.Position = (scene.cameraPos + mousePos) / SceneWorld.P2M;
                     state = EditState.NORMAL;
                 }
                 else if (state == EditState.CREATE_BUTTON)
@@ -217,7 +217,7 @@ namespace SquidgetSnatcher
             
             if (state == EditState.MOVE_DUDE)
             {
-                scene.Dude.Position = (scene.cameraPos + mousePos) / 50f;
+                scene.Dude.Position = (scene.cameraPos + mousePos) / SceneWorld.P2M;
             }
 
             if (mouseObj != null)
@@ -258,8 +258,8 @@ namespace SquidgetSnatcher
                     }
 
                         Vector2 fitMousePos = SceneWorld.fitToGrid(mousePos + scene.cameraPos);
-                        Vector2 physicsMousePos = fitMousePos / 50f;
-                        mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / 50f, 0.3f);
+                        Vector2 physicsMousePos = fitMousePos / SceneWorld.P2M;
+                        mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / SceneWorld.P2M, 0.3f);
                         PlatformObject platform = (PlatformObject)mouseObj;
                         platform.gridPos = SceneWorld.gridFromPixel(fitMousePos);
                 }
@@ -299,8 +299,8 @@ namespace SquidgetSnatcher
                     }
 
                     Vector2 fitMousePos = SceneWorld.fitToGrid(mousePos + scene.cameraPos);
-                    Vector2 physicsMousePos = fitMousePos / 50f;
-                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / 50f, 0.3f);
+                    Vector2 physicsMousePos = fitMousePos / SceneWorld.P2M;
+                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / SceneWorld.P2M, 0.3f);
                     MovingPlatformObject movingPlatform = (MovingPlatformObject)mouseObj;
                     movingPlatform.gridPos = SceneWorld.gridFromPixel(fitMousePos);
                 }
@@ -340,8 +340,8 @@ namespace SquidgetSnatcher
                     }
 
                     Vector2 fitMousePos = SceneWorld.fitToGrid(mousePos + scene.cameraPos);
-                    Vector2 physicsMousePos = fitMousePos / 50f;
-                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / 50f, 0.3f);
+                    Vector2 physicsMousePos = fitMousePos / SceneWorld.P2M;
+                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / SceneWorld.P2M, 0.3f);
                     WaterObject waterObj = (WaterObject)mouseObj;
                     waterObj.gridPos = SceneWorld.gridFromPixel(fitMousePos);
                 }
@@ -414,8 +414,8 @@ namespace SquidgetSnatcher
                     }
 
                     Vector2 fitMousePos = SceneWorld.fitToGrid(mousePos + scene.cameraPos);
-                    Vector2 physicsMousePos = fitMousePos / 50f;
-                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / 50f, this.mouseRows * 0.75f * 40 / 2 / 50f);
+                    Vector2 physicsMousePos = fitMousePos / SceneWorld.P2M;
+                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / SceneWorld.P2M, this.mouseRows * 0.75f * 40 / 2 / SceneWorld.P2M);
                     DirtObject dirtObj = (DirtObject)mouseObj;
                     dirtObj.gridPos = SceneWorld.gridFromPixel(fitMousePos);
                 }
@@ -484,14 +484,14 @@ namespace SquidgetSnatcher
                     }
 
                     Vector2 fitMousePos = SceneWorld.fitToGrid(mousePos + scene.cameraPos);
-                    Vector2 physicsMousePos = fitMousePos / 50f;
-                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / 50f, this.mouseRows * 0.75f * 40 / 2 / 50f);
+                    Vector2 physicsMousePos = fitMousePos / SceneWorld.P2M;
+                    mouseObj.Position = physicsMousePos + new Vector2(this.mouseCols * 0.75f * 100 / 2 / SceneWorld.P2M, this.mouseRows * 0.75f * 40 / 2 / SceneWorld.P2M);
                     FakeDirtObject dirtObj = (FakeDirtObject)mouseObj;
                     dirtObj.gridPos = SceneWorld.gridFromPixel(fitMousePos);
                 }
                 else
                 {
-                    mouseObj.Position = (scene.cameraPos + mousePos) / 50f;
+                    mouseObj.Position = (scene.cameraPos + mousePos) / SceneWorld.P2M;
                 }
                 
             }
@@ -633,7 +633,7 @@ namespace SquidgetSnatcher
                 {
                     if (mouseObj.type == PhysicsObject.ObjectType.DUDE)
                     {
-                        this.scene.Dude.Position = scene.cameraPos + mousePos / 50f;
+                        this.scene.Dude.Position = scene.cameraPos + mousePos / SceneWorld.P2M;
                         this.scene.Dude.Position = this.mouseObj.Position;
                         this.scene.Dude.Body.GetShapeList();
                     }
@@ -721,7 +721,7 @@ namespace SquidgetSnatcher
         public PhysicsObject getWaterObject()
         {
             Box2DX.Collision.AABB aabb =  new Box2DX.Collision.AABB();
-            Vector2 mousepos = (mousePos + scene.cameraPos) / 50f;
+            Vector2 mousepos = (mousePos + scene.cameraPos) / SceneWorld.P2M;
             aabb.LowerBound.Set(mousepos.X - 0.01f, mousepos.Y - 0.01f);
             aabb.UpperBound.Set(mousepos.X + 0.01f, mousepos.Y + 0.01f);
             Box2DX.Collision.Shape[] shapes = new Box2DX.Collision.Shape[2];

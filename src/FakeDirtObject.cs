@@ -31,14 +31,14 @@ namespace SquidgetSnatcher
             height = scene.block.Height;
             this.scene = scene;
             Vector2 pos = new Vector2(gridpos.X * width * 2 * DIRT_SCALE, gridpos.Y * height * DIRT_SCALE);
-            Vector2 offsetPos1 = pos / 50f;
-            Vector2 offsetPos2 = new Vector2(cols * DIRT_SCALE * width / 50f, rows * DIRT_SCALE * height / 2 / 50f);
+            Vector2 offsetPos1 = pos / SceneWorld.P2M;
+            Vector2 offsetPos2 = new Vector2(cols * DIRT_SCALE * width / SceneWorld.P2M, rows * DIRT_SCALE * height / 2 / SceneWorld.P2M);
             position = offsetPos1 + offsetPos2;
         }
         public override void Draw()
         {
             base.Draw();
-            Vector2 finalPos = position - new Vector2((width * cols / 50f) * DIRT_SCALE, (height * rows / 50f) * DIRT_SCALE / 2);
+            Vector2 finalPos = position - new Vector2((width * cols / SceneWorld.P2M) * DIRT_SCALE, (height * rows / SceneWorld.P2M) * DIRT_SCALE / 2);
             Vector2 origin = new Vector2(0, 0);
             SpriteBatch batch = GameEngine.Instance.spriteBatch;
             batch.Begin();
@@ -48,25 +48,25 @@ namespace SquidgetSnatcher
             {
                 for (int j = 0; j < cols; j++)
                 {
-                    Vector2 middle = l + new Vector2((width / 50f) * DIRT_SCALE * j * 2, 0);
-                    batch.Draw(scene.block, middle * 50f - scene.cameraPos, null, Color.White,
+                    Vector2 middle = l + new Vector2((width / SceneWorld.P2M) * DIRT_SCALE * j * 2, 0);
+                    batch.Draw(scene.block, middle * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                         0.0f, origin, DIRT_SCALE, SpriteEffects.None, 1);
-                    middle = middle + new Vector2((width / 50f) * DIRT_SCALE, 0);
-                    batch.Draw(scene.block, middle * 50f - scene.cameraPos, null, Color.White,
+                    middle = middle + new Vector2((width / SceneWorld.P2M) * DIRT_SCALE, 0);
+                    batch.Draw(scene.block, middle * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                         0.0f, origin, DIRT_SCALE, SpriteEffects.None, 1);
 
                 }
-                l = l + new Vector2(0, (height / 50f) * DIRT_SCALE);
+                l = l + new Vector2(0, (height / SceneWorld.P2M) * DIRT_SCALE);
             }
             if (scene.grass != null)
             {
                 for (int j = 0; j < cols; j++)
                 {
-                    Vector2 middle = finalPos + new Vector2((width / 50f) * DIRT_SCALE * j * 2, 0);
-                    batch.Draw(scene.grass, middle * 50f - scene.cameraPos, null, Color.White,
+                    Vector2 middle = finalPos + new Vector2((width / SceneWorld.P2M) * DIRT_SCALE * j * 2, 0);
+                    batch.Draw(scene.grass, middle * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                         0.0f, origin, DIRT_SCALE, SpriteEffects.None, 1);
-                    middle = middle + new Vector2((width / 50f) * DIRT_SCALE, 0);
-                    batch.Draw(scene.grass, middle * 50f - scene.cameraPos, null, Color.White,
+                    middle = middle + new Vector2((width / SceneWorld.P2M) * DIRT_SCALE, 0);
+                    batch.Draw(scene.grass, middle * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                         0.0f, origin, DIRT_SCALE, SpriteEffects.None, 1);
                 }
             }

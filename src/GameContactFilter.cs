@@ -131,7 +131,7 @@ namespace SquidgetSnatcher
                             deathList.Add(h);
                             h.Die();
                             scene.Health++;
-                            scene.healthGainCooldown = 60;
+                            scene.healthGainCooldown = SceneWorld.HEALTH_GAIN_COOLDOWN;
                         }
                         // Hearts never block the dude, whether or not they are collected.
                         return false;

@@ -147,7 +147,7 @@ namespace SquidgetSnatcher
                                 switch (squidget.SquidColor)
                                 {
                                     case SquidgetObject.SquidgetColor.YELLOW:
-                                        if (scene.NumYellow == 3)
+                                        if (scene.NumYellow == SceneWorld.YELLOW_INV)
                                         {
                                             caught = false;
                                             if (!dude.ApplyHealthCooldown)
@@ -157,7 +157,7 @@ namespace SquidgetSnatcher
                                         }
                                         break;
                                     case SquidgetObject.SquidgetColor.RED:
-                                        if (scene.NumRed == 2)
+                                        if (scene.NumRed == SceneWorld.RED_INV)
                                         {
                                             caught = false;
                                             if (!dude.ApplyHealthCooldown)
@@ -167,7 +167,7 @@ namespace SquidgetSnatcher
                                         }
                                         break;
                                     case SquidgetObject.SquidgetColor.BLUE:
-                                        if (scene.NumBlue == 2)
+                                        if (scene.NumBlue == SceneWorld.BLUE_INV)
                                         {
                                             caught = false;
                                             if (!dude.ApplyHealthCooldown)
@@ -334,7 +334,7 @@ namespace SquidgetSnatcher
                 {
                     PhysicsObject obj = (PhysicsObject)shape2.GetBody().GetUserData();
                     WaterObject wo = (WaterObject)shape1.GetBody().GetUserData();
-                    if(obj.type != PhysicsObject.ObjectType.DUDE || (dude.Position.X+0.392f > (wo.Position.X-wo.width*wo.size/50f*0.75f/2f) && dude.Position.X + 0.378f < (wo.Position.X + wo.width * wo.size / 50f * 0.75f / 2f)))
+                    if(obj.type != PhysicsObject.ObjectType.DUDE || (dude.Position.X+0.392f > (wo.Position.X-wo.width*wo.size/SceneWorld.P2M*WaterObject.WATER_SCALE/2f) && dude.Position.X + 0.378f < (wo.Position.X + wo.width * wo.size / SceneWorld.P2M * WaterObject.WATER_SCALE / 2f)))
                     {
                         obj.drowned = true;
                         obj.drownTime = 35;
@@ -450,7 +450,7 @@ namespace SquidgetSnatcher
                     if(pp.type == PhysicsObject.ObjectType.BUTTON)
                     {
                         ButtonObject btn = (ButtonObject)pp;
-                        if (p.Position.X < pp.Position.X + (Sprites.button.Width / 2) / 50f + 0.388f && p.Position.X > pp.Position.X - (Sprites.button.Width / 2) / 50f - 0.388f)
+                        if (p.Position.X < pp.Position.X + (Sprites.button.Width / 2) / SceneWorld.P2M + 0.388f && p.Position.X > pp.Position.X - (Sprites.button.Width / 2) / SceneWorld.P2M - 0.388f)
                         {
                             if (btn.SensorName.Equals(shape1.UserData) || btn.SensorName.Equals(shape2.UserData))
                             {

@@ -119,18 +119,18 @@ namespace SquidgetSnatcher
         /// </summary>
         private int selectCountdown;
         /// <summary>
-        /// The value 1000 marks that the intro song has not started yet. Intro screen 1 starts the
-        /// song when it sees 1000 and then counts up from 0, so the song begins once per viewing.
-        /// Both exit paths put it back to 1000.
+        /// The value MUSIC1COUNT marks that the intro song has not started yet. Intro screen 1
+        /// starts the song when it sees that value and then counts up from 0, so the song begins
+        /// once per viewing. Both exit paths put it back to MUSIC1COUNT.
         /// </summary>
-        private int music1count = 1000;
+        private int music1count = MUSIC1COUNT;
 
         //Intro transition screen length
         public const int MUSIC1COUNT = 1000;
         /// <summary>
         /// Frame lengths of the intro screen groups: SCREENTIME for screens 1-5, SCREENTIME2 for
-        /// 6-10, SCREENTIME3 for 11-12, SCREENTIME5 for 14-15, SCREENTIME6 for 16 and SCREENTIME7
-        /// for 17. ENDSCREENTIME is the length of each credits screen. SCREENTIME7 is also the
+        /// 6-10, SCREENTIME3 for 11-12, SCREENTIME4 for 13, SCREENTIME5 for 14-15, SCREENTIME6 for
+        /// 16 and SCREENTIME7 for 17. ENDSCREENTIME is the length of each credits screen. SCREENTIME7 is also the
         /// screenTime value at which Draw starts fading screens 1-5 out.
         /// </summary>
         public const int SCREENTIME = 300;
@@ -1116,7 +1116,7 @@ namespace SquidgetSnatcher
                 {
                     // Screen 13 waits for screenTime4 to count up to 100 and moves on at the next
                     // check. No other screen uses this counter.
-                    if (screenTime4 == 100)
+                    if (screenTime4 == SCREENTIME4)
                     {
                         introScreen += 1;
                     }
@@ -1172,7 +1172,7 @@ namespace SquidgetSnatcher
                             // The song is started and the counter set to 0. The screen lasts only
                             // 301 frames, so the counter cannot climb back to 1000 while it is
                             // shown.
-                            if (music1count == 1000)
+                            if (music1count == MUSIC1COUNT)
                             {
                                 MediaPlayer.Stop();
                                 music1count = 0;
@@ -1262,7 +1262,7 @@ namespace SquidgetSnatcher
                                 // mode.
                                 if (mousePosition.X > 0 && mousePosition.X < GAME_WIDTH && mousePosition.Y > 0 && mousePosition.Y < GAME_HEIGHT)
                                 {
-                                    music1count = 1000;
+                                    music1count = MUSIC1COUNT;
                                     state = GameState.NEW_GAME;
                                     introScreen = 1;
                                     screenTime = 0;
@@ -1287,7 +1287,7 @@ namespace SquidgetSnatcher
                 if (introScreen >= 1 && introScreen <= 17 && kb.IsKeyDown(Keys.S))
                 {
                     state = GameState.NEW_GAME;
-                    music1count = 1000;
+                    music1count = MUSIC1COUNT;
                     introScreen = 1;
                     screenTime = 0;
                     screenTime2 = 0;
@@ -2071,32 +2071,32 @@ namespace SquidgetSnatcher
                 case 3:
                 case 4:
                 case 5:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.VALLEY);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.VALLEY);
                     break;
                 case 6:
                 case 7:
                 case 8:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.CAVE);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.CAVE);
                     break;
                 case 9:
                 case 10:
                 case 11:
                 case 12:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.ICE);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.ICE);
                     break;
                 case 13:
                 case 14:
                 case 15:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.CLOUD);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.CLOUD);
                     break;
                 case 16:
                 case 17:
                 case 18:
                 case 19:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.LAVA);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.LAVA);
                     break;
                 default:
-                    scene = new SceneWorld(1000, 600, mode, SceneWorld.WorldType.VALLEY);
+                    scene = new SceneWorld(GAME_WIDTH, GAME_HEIGHT, mode, SceneWorld.WorldType.VALLEY);
                     break;
             }
             scene.Initialize();

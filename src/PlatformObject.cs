@@ -24,11 +24,11 @@ namespace SquidgetSnatcher
             gridPos = gridpos;
             this.scene = scene;
             Vector2 topLeft = SceneWorld.pixelFromGrid(gridpos);
-            Vector2 pos = topLeft / 50.0f;
+            Vector2 pos = topLeft / SceneWorld.P2M;
             PolygonDef polyDef = new PolygonDef();
             polyDef.SetAsBox(width * size * 0.015f / 2, 0.3f);
             polyDef.Density = 0.0f;
-            this.BodyDef.Position = Utils.Convert(pos + new Vector2((size * PLATFORM_SCALE * width / 2) / 50.0f, 0.3f));
+            this.BodyDef.Position = Utils.Convert(pos + new Vector2((size * PLATFORM_SCALE * width / 2) / SceneWorld.P2M, 0.3f));
             this.shapes.Add(polyDef);
             AddToWorld();
         }
@@ -44,7 +44,7 @@ namespace SquidgetSnatcher
             sb.Begin();
             if (scene.type==SceneWorld.WorldType.CLOUD)
             {
-                Vector2 pos = Position - new Vector2(width * size / 50.0f * PLATFORM_SCALE / 2 + 0.2f, 0.65f);
+                Vector2 pos = Position - new Vector2(width * size / SceneWorld.P2M * PLATFORM_SCALE / 2 + 0.2f, 0.65f);
                 Vector2 offset = new Vector2(0, 0);
                 Texture2D cloudTex = Sprites.cloud1;
                 if (size == 2)
@@ -53,20 +53,20 @@ namespace SquidgetSnatcher
                     cloudTex = Sprites.cloud3;
                 if (size == 4)
                     cloudTex = Sprites.cloud4;
-                sb.Draw(cloudTex, pos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
+                sb.Draw(cloudTex, pos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
             }
             else
             {
-                Vector2 pos = Position - new Vector2(width * size / 50.0f * PLATFORM_SCALE / 2, 0.3f);
+                Vector2 pos = Position - new Vector2(width * size / SceneWorld.P2M * PLATFORM_SCALE / 2, 0.3f);
                 Vector2 offset = new Vector2(0, 0);
-                sb.Draw(scene.lt, pos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
-                pos = pos + new Vector2(scene.ct.Width / 50.0f * PLATFORM_SCALE, 0);
+                sb.Draw(scene.lt, pos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
+                pos = pos + new Vector2(scene.ct.Width / SceneWorld.P2M * PLATFORM_SCALE, 0);
                 for (int i = 1; i < size - 1; i++)
                 {
-                    sb.Draw(scene.ct, pos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
+                    sb.Draw(scene.ct, pos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
                     pos = pos + new Vector2(1.5f, 0);
                 }
-                sb.Draw(scene.rt, pos * 50.0f - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
+                sb.Draw(scene.rt, pos * SceneWorld.P2M - scene.cameraPos, null, Color.White, 0.0f, offset, PLATFORM_SCALE, SpriteEffects.None, 1.0f);
             }
             sb.End();
 

@@ -29,7 +29,7 @@ namespace SquidgetSnatcher
             shapeDef.Density = 0.0f;
 
             BodyDef.FixedRotation = true;
-            BodyDef.Position = Utils.Convert(pos / 50f);
+            BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
 
             shapes.Add(shapeDef);
 
@@ -44,7 +44,7 @@ namespace SquidgetSnatcher
             Vector2 center = new Vector2(signTexture.Width / 2, signTexture.Height / 2);
 
             sprites.Begin();
-            sprites.Draw(signTexture, Position * 50f - scene.cameraPos, null, Color.White,
+            sprites.Draw(signTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                     0, center, SIGN_SCALE, SpriteEffects.None, 1);
             sprites.End();
 

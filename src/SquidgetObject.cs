@@ -112,8 +112,8 @@ namespace SquidgetSnatcher
 
         public void addNormalShape(Vector2 pos)
         {
-            float boxWidth = (float)(100f * (scale / 50f)) / 2;
-            float boxHeight = (float)(150f * (scale / 50f)) / 2;
+            float boxWidth = (float)(100f * (scale / SceneWorld.P2M)) / 2;
+            float boxHeight = (float)(150f * (scale / SceneWorld.P2M)) / 2;
 
             PolygonDef boxDef = new PolygonDef();
             boxDef.SetAsBox(boxWidth, boxHeight);
@@ -128,7 +128,7 @@ namespace SquidgetSnatcher
             }
                 
 
-            BodyDef.Position = Utils.Convert(pos / 50.0f);
+            BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
             shapes.Add(boxDef);
 
             Vector2 offset = new Vector2(0.0f, boxHeight);
@@ -147,24 +147,24 @@ namespace SquidgetSnatcher
             switch (color)
             {
                 case SquidgetColor.RED:
-                    boxWidth = (float)(120f * (scale / 50f)) / 2;
-                    boxHeight = (float)(14f * (scale / 50f)) / 2;
+                    boxWidth = (float)(120f * (scale / SceneWorld.P2M)) / 2;
+                    boxHeight = (float)(14f * (scale / SceneWorld.P2M)) / 2;
                     break;
                 case SquidgetColor.YELLOW:
-                    boxWidth = (float)(150f * (scale / 50f)) / 2;
-                    boxHeight = (float)(110f * (scale / 50f)) / 2;
+                    boxWidth = (float)(150f * (scale / SceneWorld.P2M)) / 2;
+                    boxHeight = (float)(110f * (scale / SceneWorld.P2M)) / 2;
                     break;
                 case SquidgetColor.BLUE:
-                    boxWidth = (float)(420f * (scale / 50f)) / 2;
-                    boxHeight = (float)(100f * (scale / 50f)) / 2;
+                    boxWidth = (float)(420f * (scale / SceneWorld.P2M)) / 2;
+                    boxHeight = (float)(100f * (scale / SceneWorld.P2M)) / 2;
                     break;
                 default:
-                    boxWidth = (float)(120f * (scale / 50f)) / 2;
-                    boxHeight = (float)(150f * (scale / 50f)) / 2;
+                    boxWidth = (float)(120f * (scale / SceneWorld.P2M)) / 2;
+                    boxHeight = (float)(150f * (scale / SceneWorld.P2M)) / 2;
                     break;
             }            
 
-            Vector2 pos2 = pos / 50;
+            Vector2 pos2 = pos / SceneWorld.P2M;
 
             Vec2 circle1 = Utils.Convert(new Vector2(pos2.X - boxWidth, pos2.Y - boxHeight));
             Vec2 circle2 = Utils.Convert(new Vector2(pos2.X + boxWidth, pos2.Y - boxHeight));
@@ -182,7 +182,7 @@ namespace SquidgetSnatcher
             //Made it really sticky. It stops ugly sliding.
             boxDef.Friction = 50.0f;
 
-            BodyDef.Position = Utils.Convert(pos / 50.0f);
+            BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
             shapes.Add(boxDef);
 
             Vector2 offset = new Vector2(0.0f, boxHeight);
@@ -291,7 +291,7 @@ namespace SquidgetSnatcher
                     scene.squidgetDeathRowList.Add(this);
                     float range = Body.GetPosition().X - rangeStart;
                     float rangeSize = rangeEnd - Body.GetPosition().X + range;
-                    Vector2 transformPos = 50f * Position;
+                    Vector2 transformPos = SceneWorld.P2M * Position;
                     transformPos += new Vector2(0, 20);
 
                     scene.squidgetLifeRowList.Add(new SquidgetObject(scene.World, SquidgetState.TRANSFORMED, color, transformPos, initPos, range, rangeSize , canRespawn, sensorName, scene));
@@ -303,7 +303,7 @@ namespace SquidgetSnatcher
                         scene.squidgetDeathRowList.Add(this);
                         float range = Body.GetPosition().X - rangeStart;
                         float rangeSize = rangeEnd - Body.GetPosition().X + range;
-                        Vector2 transformPos = 50f * Position;
+                        Vector2 transformPos = SceneWorld.P2M * Position;
                         if (onWater)
                         {
                             transformPos += new Vector2(0, 20);
@@ -323,7 +323,7 @@ namespace SquidgetSnatcher
                             scene.squidgetDeathRowList.Add(this);
                             float range = Body.GetPosition().X - rangeStart;
                             float rangeSize = rangeEnd - Body.GetPosition().X + range;
-                            Vector2 transformPos = 50f * Position;
+                            Vector2 transformPos = SceneWorld.P2M * Position;
                             switch (color)
                             {
                                 case SquidgetColor.YELLOW:
@@ -373,7 +373,7 @@ namespace SquidgetSnatcher
                     scene.squidgetDeathRowList.Add(this);
                     float range = Body.GetPosition().X - rangeStart;
                     float rangeSize = rangeEnd - Body.GetPosition().X + range;
-                    scene.squidgetLifeRowList.Add(new SquidgetObject(scene.World, SquidgetState.NORMAL, color, (new Vector2(Position.X, Position.Y - .5f) * 50), initPos, range, rangeSize, canRespawn, sensorName, scene));
+                    scene.squidgetLifeRowList.Add(new SquidgetObject(scene.World, SquidgetState.NORMAL, color, (new Vector2(Position.X, Position.Y - .5f) * SceneWorld.P2M), initPos, range, rangeSize, canRespawn, sensorName, scene));
                 }
 
             }
@@ -403,7 +403,7 @@ namespace SquidgetSnatcher
                     squidCenter = new Vector2(SECTORWIDTH / 2, SECTORHEIGHT / 2);
                     squidOffset = new Vector2(0, 50);
 
-                    sourceRectangle.X = (AnimationFrame % 12) * SECTORWIDTH;
+                    sourceRectangle.X = (AnimationFrame % YELLOW_FRAMES) * SECTORWIDTH;
                     sourceRectangle.Y = 0;
                     sourceRectangle.Width = SECTORWIDTH;
                     sourceRectangle.Height = SECTORHEIGHT;
@@ -477,7 +477,7 @@ namespace SquidgetSnatcher
                 }
 
                 sprites.Begin();
-                sprites.Draw(squidgetTexture, Position * 50 - scene.cameraPos, sourceRectangle, Color.White,
+                sprites.Draw(squidgetTexture, Position * SceneWorld.P2M - scene.cameraPos, sourceRectangle, Color.White,
                         0, squidCenter + squidOffset, squidScale, effects, 1);
                 sprites.End();
 

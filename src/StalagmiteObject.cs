@@ -25,7 +25,7 @@ namespace SquidgetSnatcher
         {
             scene = s;
             world = w;
-            BodyDef.Position = Utils.Convert(pos / 50f);
+            BodyDef.Position = Utils.Convert(pos / SceneWorld.P2M);
             PolygonDef p = new PolygonDef();
 
             //Triangle like collision shape for the stalagmite
@@ -59,7 +59,7 @@ namespace SquidgetSnatcher
                 scene.stalagTexture = Sprites.stalagmite;
             }
             batch.Begin();
-            batch.Draw(scene.stalagTexture, Position * 50f - scene.cameraPos, null, Color.White,
+            batch.Draw(scene.stalagTexture, Position * SceneWorld.P2M - scene.cameraPos, null, Color.White,
              Body.GetAngle(), Vector2.Zero,1.0f, SpriteEffects.None, 1);
             batch.End();
             base.Draw();

@@ -32,14 +32,14 @@ namespace SquidgetSnatcher
             width = Sprites.water1.Width;
 
             Vector2 water_pos = new Vector2((gridpos.X * width) * WATER_SCALE, (gridpos.Y * height) * WATER_SCALE);
-            Vector2 water_pos_scaled = water_pos / 50f;
+            Vector2 water_pos_scaled = water_pos / SceneWorld.P2M;
 
             PolygonDef boxDef = new PolygonDef();
             boxDef.SetAsBox((width * size * .015f) / 2, (height * .015f) / 4);
 
             boxDef.Density = 0.0f;
 
-            BodyDef.Position = Utils.Convert(water_pos_scaled + new Vector2((size * WATER_SCALE * width / 2f) / 50f, (WATER_SCALE * height / 2f) / 50f));
+            BodyDef.Position = Utils.Convert(water_pos_scaled + new Vector2((size * WATER_SCALE * width / 2f) / SceneWorld.P2M, (WATER_SCALE * height / 2f) / SceneWorld.P2M));
             shapes.Add(boxDef);
 
             AddToWorld();
@@ -65,21 +65,21 @@ namespace SquidgetSnatcher
             base.Draw();
             texture = getTexture();
 
-            Vector2 origin = Position - new Vector2(width * size / 50f * WATER_SCALE / 2, height / 50f * WATER_SCALE / 2);
+            Vector2 origin = Position - new Vector2(width * size / SceneWorld.P2M * WATER_SCALE / 2, height / SceneWorld.P2M * WATER_SCALE / 2);
             Vector2 origin2 = Vector2.Zero;
 
             SpriteBatch sprites = GameEngine.Instance.spriteBatch;
             sprites.Begin();
-            sprites.Draw(texture, origin * 50f - scene.cameraPos, null, Color.White,
+            sprites.Draw(texture, origin * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                     0, origin2, WATER_SCALE, SpriteEffects.None, 1);
 
-            origin += new Vector2(texture.Width / 50f * WATER_SCALE, 0);
+            origin += new Vector2(texture.Width / SceneWorld.P2M * WATER_SCALE, 0);
 
             for (int i = 0; i < size - 1; ++i)
             {
-                sprites.Draw(texture, origin * 50f - scene.cameraPos, null, Color.White,
+                sprites.Draw(texture, origin * SceneWorld.P2M - scene.cameraPos, null, Color.White,
                     0, origin2, WATER_SCALE, SpriteEffects.None, 1);
-                origin += new Vector2(width / 50f * WATER_SCALE, 0);
+                origin += new Vector2(width / SceneWorld.P2M * WATER_SCALE, 0);
             }
 
             sprites.End();
