@@ -381,8 +381,8 @@ namespace SquidgetSnatcher
             net.Draw();
             if (!drowned || (drowned && drownTime > 0))
             {
-                Vector2 origin = new Vector2((float)(dudeTexture.Width / 2), (float)(dudeTexture.Height / 2));
-                Vector2 netOrigin = new Vector2((float)(Sprites.netTexture.Width / 2), (float)(Sprites.netTexture.Height / 2));
+                Vector2 origin = new Vector2(dudeTexture.Width / 2, dudeTexture.Height / 2);
+                Vector2 netOrigin = new Vector2(Sprites.netTexture.Width / 2, Sprites.netTexture.Height / 2);
                 Rectangle rectangle;
                 rectangle = new Rectangle();
                 Color col = (healthCooldown / 10) % 2 == 0 ? Color.White : new Color(150, 150, 150, 150);

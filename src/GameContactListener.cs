@@ -113,7 +113,7 @@ namespace SquidgetSnatcher
             //grounding
             if(dude.dudeSensorName.Equals(shape1.UserData))
             {
-                if ((object)dude != shape2.GetBody().GetUserData() && !(shape2.GetBody().GetUserData() is DoorObject))
+                if (dude != shape2.GetBody().GetUserData() && !(shape2.GetBody().GetUserData() is DoorObject))
                 {
                     dude.Grounded = true;
                 }
@@ -140,7 +140,7 @@ namespace SquidgetSnatcher
                     {
                         if (shape2.GetBody().GetUserData() is SquidgetObject)
                         {
-                            SquidgetObject squidget = (SquidgetObject)shape2.GetBody().GetUserData() as SquidgetObject;
+                            SquidgetObject squidget = (SquidgetObject)shape2.GetBody().GetUserData();
                             if(squidget != null && !squidgetDeathRowList.Contains(squidget))
                             {
                                 bool caught = true;
@@ -214,7 +214,7 @@ namespace SquidgetSnatcher
                     shape1 = shape2;
                     shape2 = tmp;
                 }
-                if (squidget.SensorName.Equals(shape1.UserData) && (object)squidget != shape2.GetBody().GetUserData() &&
+                if (squidget.SensorName.Equals(shape1.UserData) && squidget != shape2.GetBody().GetUserData() &&
                     !(shape2.GetBody().GetUserData() is DudeObject) && !(shape2.GetBody().GetUserData() is WaterObject))
                 {
                     squidget.Grounded = true;
@@ -323,7 +323,7 @@ namespace SquidgetSnatcher
                 bool floating = false;
                 if(shape2.GetBody().GetUserData() is SquidgetObject)
                 {
-                    squid = (SquidgetObject)shape2.GetBody().GetUserData() as SquidgetObject;
+                    squid = (SquidgetObject)shape2.GetBody().GetUserData();
 
                     floating = (squid.SquidColor == SquidgetObject.SquidgetColor.BLUE) && (squid.State != SquidgetObject.SquidgetState.NORMAL);
                     squid.onWater = floating;
@@ -389,7 +389,7 @@ namespace SquidgetSnatcher
                         return;
                     }
 
-                    SquidgetObject s = (SquidgetObject)shape1.GetBody().GetUserData() as SquidgetObject;
+                    SquidgetObject s = (SquidgetObject)shape1.GetBody().GetUserData();
 
                     if (!scene.yellowTransformList.Contains(s) && !scene.squidgetDeathRowList.Contains(s))
                     {
@@ -423,7 +423,7 @@ namespace SquidgetSnatcher
             {
                 if (((SquidgetObject)shape1.GetBody().GetUserData()).State == SquidgetObject.SquidgetState.THROWN && !(shape2.GetBody().GetUserData() is DudeObject))
                 {
-                    SquidgetObject squidget = (SquidgetObject)shape1.GetBody().GetUserData() as SquidgetObject;
+                    SquidgetObject squidget = (SquidgetObject)shape1.GetBody().GetUserData();
                     if (point.Position.Y > squidget.Position.Y)
                     {
                         Vector2 v = new Vector2(-0.3f *squidget.thrownVelocity.X, squidget.Body.GetLinearVelocity().Y);

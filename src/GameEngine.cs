@@ -1528,14 +1528,14 @@ namespace SquidgetSnatcher
             if (state == GameState.MAIN_MENU)
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(Sprites.menu, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.menu, new Vector2(0, 0), null, Color.White);
                 spriteBatch.End();
                 DrawMouse(Sprites.cursor);
             }
             else if (state == GameState.LOAD)
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(Sprites.load, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.load, new Vector2(0, 0), null, Color.White);
                 spriteBatch.End();
                 DrawLoadScreen();
 
@@ -1543,14 +1543,14 @@ namespace SquidgetSnatcher
             else if (state == GameState.CONTROLS)
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(Sprites.controls, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.controls, new Vector2(0, 0), null, Color.White);
                 spriteBatch.End();
                 DrawMouse(Sprites.cursor);
             }
             else if (state == GameState.MEETSQUIDGETS)
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(Sprites.meetsquidgets, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.meetsquidgets, new Vector2(0, 0), null, Color.White);
                 spriteBatch.End();
                 DrawMouse(Sprites.cursor);
             }
@@ -1571,169 +1571,169 @@ namespace SquidgetSnatcher
                         // from black and out to black.
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), (Rectangle?)null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(test, test, test));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), (Rectangle?)null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(test2, test2, test2));
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, Color.White);
                         }
                         // The skip hint is drawn at three-quarter size on every timed screen,
                         // matching the S key that Update honours on screens 1 to 17.
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 2:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), (Rectangle?)null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(test, test, test));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), (Rectangle?)null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(test2, test2, test2));
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 3:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), (Rectangle?)null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(test, test, test));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), (Rectangle?)null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(test2, test2, test2));
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 4:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), (Rectangle?)null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(test, test, test));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), (Rectangle?)null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(test2, test2, test2));
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 5:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), (Rectangle?)null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(test, test, test));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), (Rectangle?)null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(test2, test2, test2));
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 6:
                         // Flash screens 6-9 show the slide while the counter is at 50 or less and
                         // black for the rest, in step with the thunder played around frame 5.
                         if (screenTime2 <= 50)
                         {
-                            spriteBatch.Draw(Sprites.intro6, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro6, new Vector2(0, 0), null, Color.White);
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 7:
                         if (screenTime2 <= 50)
                         {
-                            spriteBatch.Draw(Sprites.intro7, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro7, new Vector2(0, 0), null, Color.White);
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 8:
                         if (screenTime2 <= 50)
                         {
-                            spriteBatch.Draw(Sprites.intro8, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro8, new Vector2(0, 0), null, Color.White);
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 9:
                         if (screenTime2 <= 50)
                         {
-                            spriteBatch.Draw(Sprites.intro9, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro9, new Vector2(0, 0), null, Color.White);
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 10:
-                        spriteBatch.Draw(Sprites.intro10, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro10, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 11:
-                        spriteBatch.Draw(Sprites.intro11, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro11, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 12:
-                        spriteBatch.Draw(Sprites.intro12, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro12, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 13:
-                        spriteBatch.Draw(Sprites.intro13, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro13, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 14:
-                        spriteBatch.Draw(Sprites.intro14, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro14, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 15:
-                        spriteBatch.Draw(Sprites.intro15, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro15, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 16:
                         // Screen 16 is the reverse: black until screenTime6 passes 80, then the
                         // slide.
                         if (screenTime6 <= 80)
                         {
-                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.introBlank, new Vector2(0, 0), null, Color.White);
                         }
                         else
                         {
-                            spriteBatch.Draw(Sprites.intro16, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                            spriteBatch.Draw(Sprites.intro16, new Vector2(0, 0), null, Color.White);
                         }
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 17:
-                        spriteBatch.Draw(Sprites.intro17, new Vector2(0, 0), (Rectangle?)null, Color.White);
-                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
+                        spriteBatch.Draw(Sprites.intro17, new Vector2(0, 0), null, Color.White);
+                        spriteBatch.Draw(Sprites.skip, new Vector2(10, 0), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 1);
                         break;
                     case 18:
-                        spriteBatch.Draw(Sprites.intro18, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                        spriteBatch.Draw(Sprites.intro18, new Vector2(0, 0), null, Color.White);
                         // DrawMouse begins its own sprite batch, and SpriteBatch.Begin cannot be
                         // called again before End. The batch is therefore closed around the call
                         // and reopened for the End after the switch. The call also refreshes
@@ -1743,7 +1743,7 @@ namespace SquidgetSnatcher
                         spriteBatch.Begin();
                         break;
                     case 19:
-                        spriteBatch.Draw(Sprites.intro19, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                        spriteBatch.Draw(Sprites.intro19, new Vector2(0, 0), null, Color.White);
                         spriteBatch.End();
                         DrawMouse(Sprites.cursor);
                         spriteBatch.Begin();
@@ -1766,11 +1766,11 @@ namespace SquidgetSnatcher
                 {
                     if (scene.Win && !scene.Fail)
                     {
-                        spriteBatch.Draw(Sprites.victory, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                        spriteBatch.Draw(Sprites.victory, new Vector2(0, 0), null, Color.White);
                     }
                     else if (scene.Fail)
                     {
-                        spriteBatch.Draw(Sprites.defeat, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                        spriteBatch.Draw(Sprites.defeat, new Vector2(0, 0), null, Color.White);
                     }
                 }
                 spriteBatch.End();
@@ -1820,16 +1820,16 @@ namespace SquidgetSnatcher
                     spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(test, test, test), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
                     break;
                 case 3:
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), null, Color.White);
                     break;
                 case 4:
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), null, Color.White);
                     break;
                 case 5:
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), null, Color.White);
                     break;
                 case 6:
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), null, Color.White);
                     break;
                 case 7:
                     source.X = 0;
@@ -1839,7 +1839,7 @@ namespace SquidgetSnatcher
                     spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(test2, test2, test2), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
                     break;
                 case 8:
-                    spriteBatch.Draw(Sprites.endCredits, new Vector2(0, 0), (Rectangle?)null, Color.White);
+                    spriteBatch.Draw(Sprites.endCredits, new Vector2(0, 0), null, Color.White);
                     break;
             }
             spriteBatch.End();
@@ -1851,24 +1851,24 @@ namespace SquidgetSnatcher
         public void DrawPause()
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(Sprites.pause, new Vector2(0, 0), (Rectangle?)null, Color.White);
+            spriteBatch.Draw(Sprites.pause, new Vector2(0, 0), null, Color.White);
             //Sound checkmark
             if (musicOn)
             {
                 // These check mark positions sit inside the ON and OFF hit rectangles that Update
                 // tests.
-                spriteBatch.Draw(Sprites.pause_check, new Vector2(363, 196), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.pause_check, new Vector2(363, 196), null, Color.White);
             }
             else
             {
-                spriteBatch.Draw(Sprites.pause_check, new Vector2(450, 200), (Rectangle?)null, Color.White);
+                spriteBatch.Draw(Sprites.pause_check, new Vector2(450, 200), null, Color.White);
             }
             spriteBatch.End();
         }
         public void DrawPauseControls()
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(Sprites.pause_controls, new Vector2(0, 0), (Rectangle?)null, Color.White);
+            spriteBatch.Draw(Sprites.pause_controls, new Vector2(0, 0), null, Color.White);
             spriteBatch.End();
         }
 
@@ -1893,7 +1893,7 @@ namespace SquidgetSnatcher
                 if (scene.dude.State != DudeObject.DudeState.STATE_THROWING)
                 {
                     spriteBatch.Begin();
-                    spriteBatch.Draw(texture, mousePosition, (Rectangle?)null, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 1);
+                    spriteBatch.Draw(texture, mousePosition, null, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 1);
                     spriteBatch.End();
                 }
                 scene.mousePos = mousePosition;
@@ -1903,7 +1903,7 @@ namespace SquidgetSnatcher
             else
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(texture, mousePosition, (Rectangle?)null, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 1);
+                spriteBatch.Draw(texture, mousePosition, null, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 1);
                 spriteBatch.End();
             }
         }
@@ -1914,25 +1914,25 @@ namespace SquidgetSnatcher
         public void DrawLoadScreen()
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(GetLoadButton(1), new Vector2(90, 485), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(2), new Vector2(160, 455), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(3), new Vector2(180, 375), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(4), new Vector2(250, 350), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(5), new Vector2(290, 300), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(6), new Vector2(355, 220), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(7), new Vector2(450, 185), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(8), new Vector2(545, 170), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(9), new Vector2(615, 210), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(10), new Vector2(645, 290), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(11), new Vector2(615, 370), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(12), new Vector2(645, 445), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(13), new Vector2(750, 430), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(14), new Vector2(830, 370), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(15), new Vector2(820, 290), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(16), new Vector2(805, 235), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(17), new Vector2(800, 145), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(18), new Vector2(835, 185), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(GetLoadButton(19), new Vector2(815, 90), (Rectangle?)null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(1), new Vector2(90, 485), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(2), new Vector2(160, 455), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(3), new Vector2(180, 375), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(4), new Vector2(250, 350), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(5), new Vector2(290, 300), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(6), new Vector2(355, 220), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(7), new Vector2(450, 185), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(8), new Vector2(545, 170), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(9), new Vector2(615, 210), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(10), new Vector2(645, 290), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(11), new Vector2(615, 370), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(12), new Vector2(645, 445), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(13), new Vector2(750, 430), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(14), new Vector2(830, 370), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(15), new Vector2(820, 290), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(16), new Vector2(805, 235), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(17), new Vector2(800, 145), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(18), new Vector2(835, 185), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(GetLoadButton(19), new Vector2(815, 90), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
             spriteBatch.End();
             DrawMouse(Sprites.cursor);
         }

@@ -81,14 +81,14 @@ namespace SquidgetSnatcher
             sb.Begin();
             sb.Draw(scene.lt, a * SceneWorld.P2M - scene.cameraPos, null, Microsoft.Xna.Framework.Color.White, 0.0f, new Vector2(0.0f, 0.0f),
                 PLATFORM_SCALE, SpriteEffects.None, 1);
-            a += new Vector2((float)scene.ct.Width / SceneWorld.P2M * PLATFORM_SCALE, 0);
+            a += new Vector2(scene.ct.Width / SceneWorld.P2M * PLATFORM_SCALE, 0);
             // Centre tiles fill the gap between the two end pieces: size 4 draws two of them, at i
             // = 1 and i = 2, each one 1.5 physics units to the right of the last.
             for (int i = 1; i < size - 1; i++)
             {
                 sb.Draw(scene.ct, a * SceneWorld.P2M - scene.cameraPos, null, Microsoft.Xna.Framework.Color.White, 0.0f, new Vector2(0.0f, 0.0f),
                 PLATFORM_SCALE, SpriteEffects.None, 1);
-                a += new Vector2((float)1.5f, 0);
+                a += new Vector2(1.5f, 0);
             }
             // End
             sb.Draw(scene.rt, a * SceneWorld.P2M - scene.cameraPos, null, Microsoft.Xna.Framework.Color.White, 0.0f, new Vector2(0.0f, 0.0f),

@@ -612,12 +612,12 @@ namespace SquidgetSnatcher
                 }
                 if (basketList.Count >= 2)
                 {
-                    if (((BasketObject)basketList.ElementAt(0)).Position.Y > -21)
+                    if (basketList.ElementAt(0).Position.Y > -21)
                         topRightBroken = true;
                     else
                         topRightBroken = false;
 
-                    if (((BasketObject)basketList.ElementAt(1)).Position.Y > -20)
+                    if (basketList.ElementAt(1).Position.Y > -20)
                         topLeftBroken = true;
                     else
                         topLeftBroken = false;
@@ -827,61 +827,61 @@ namespace SquidgetSnatcher
         public void DrawValley(SpriteBatch sprite)
         {
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f),
-                    (float)-(SkyDisplace.Y % 600f)),
+                new Vector2(-(SkyDisplace.X % 1000f),
+                    -(SkyDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0,0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
                 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f) + 1000,
-                    (float)-(SkyDisplace.Y % 600f)),
+                new Vector2(-(SkyDisplace.X % 1000f) + 1000,
+                    -(SkyDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f),
-                    (float)-(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
+                new Vector2(-(SkyDisplace.X % 1000f),
+                    -(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f) + 1000,
-                    (float)-(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
+                new Vector2(-(SkyDisplace.X % 1000f) + 1000,
+                    -(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundCloud,
-                new Vector2((float)-(SkyDisplace.X + CloudDisplace.X % 1000f),
+                new Vector2(-(SkyDisplace.X + CloudDisplace.X % 1000f),
                 - CloudDisplace.Y),
                 new Rectangle(0, 0, Sprites.backgroundCloud.Width, Sprites.backgroundCloud.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundCloud.Width, SpriteEffects.None, 0);
                 
             sprite.Draw(Sprites.backgroundCloud,
-                new Vector2((float)-(SkyDisplace.X + CloudDisplace.X % 1000f) + 1000,
+                new Vector2(-(SkyDisplace.X + CloudDisplace.X % 1000f) + 1000,
                 - CloudDisplace.Y),
                 new Rectangle(0, 0, Sprites.backgroundCloud.Width, Sprites.backgroundCloud.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundCloud.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundMountain2,
-                new Vector2((float)-(Mountain2Displace.X % 1000f),
+                new Vector2(-(Mountain2Displace.X % 1000f),
                 - Mountain2Displace.Y),
                 new Rectangle(0, 0, Sprites.backgroundMountain2.Width, Sprites.backgroundMountain2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundMountain2.Width, SpriteEffects.None, 0);
                 
             sprite.Draw(Sprites.backgroundMountain2,
-                new Vector2((float)-(Mountain2Displace.X % 1000f) + 1000,
+                new Vector2(-(Mountain2Displace.X % 1000f) + 1000,
                 - Mountain2Displace.Y),
                 new Rectangle(0, 0, Sprites.backgroundMountain2.Width, Sprites.backgroundMountain2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundMountain2.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundMountain1,
-                new Vector2((float)-(Mountain1Displace.X % 1000f),
+                new Vector2(-(Mountain1Displace.X % 1000f),
                 - Mountain1Displace.Y),
                 new Rectangle(0, 0, Sprites.backgroundMountain1.Width, Sprites.backgroundMountain1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundMountain1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundMountain1,
-                new Vector2((float)-(Mountain1Displace.X % 1000f) + 1000,
+                new Vector2(-(Mountain1Displace.X % 1000f) + 1000,
                 - Mountain1Displace.Y),
                 new Rectangle(0, 0, Sprites.backgroundMountain1.Width, Sprites.backgroundMountain1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundMountain1.Width, SpriteEffects.None, 0);
@@ -890,73 +890,73 @@ namespace SquidgetSnatcher
         public void DrawCave(SpriteBatch sprite)
         {
             sprite.Draw(Sprites.bgCave,
-                new Vector2((float)-(CaveWallDisplace.X % 1000f),
-                    (float)-(CaveWallDisplace.Y % 600f)),
+                new Vector2(-(CaveWallDisplace.X % 1000f),
+                    -(CaveWallDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.bgCave.Width, Sprites.bgCave.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgCave,
-                new Vector2((float)-(CaveWallDisplace.X % 1000f) + 1000,
-                    (float)-(CaveWallDisplace.Y % 600f)),
+                new Vector2(-(CaveWallDisplace.X % 1000f) + 1000,
+                    -(CaveWallDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.bgCave.Width, Sprites.bgCave.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgCave,
-                new Vector2((float)-(CaveWallDisplace.X % 1000f),
-                    (float)-(CaveWallDisplace.Y % 600f) - Sprites.bgCave.Height),
+                new Vector2(-(CaveWallDisplace.X % 1000f),
+                    -(CaveWallDisplace.Y % 600f) - Sprites.bgCave.Height),
                 new Rectangle(0, 0, Sprites.bgCave.Width, Sprites.bgCave.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgCave,
-                new Vector2((float)-(CaveWallDisplace.X % 1000f) + 1000,
-                    (float)-(CaveWallDisplace.Y % 600f) - Sprites.bgCave.Height),
+                new Vector2(-(CaveWallDisplace.X % 1000f) + 1000,
+                    -(CaveWallDisplace.Y % 600f) - Sprites.bgCave.Height),
                 new Rectangle(0, 0, Sprites.bgCave.Width, Sprites.bgCave.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgCave.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite3,
-                new Vector2((float)-(Cave3Displace.X % 1000f),
+                new Vector2(-(Cave3Displace.X % 1000f),
                 - Cave3Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite3.Width, Sprites.bgStalactite3.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite3.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite3,
-                new Vector2((float)-(Cave3Displace.X % 1000f) + 1000,
+                new Vector2(-(Cave3Displace.X % 1000f) + 1000,
                 - Cave3Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite3.Width, Sprites.bgStalactite3.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite3.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite2,
-                new Vector2((float)-(Cave2Displace.X % 1000f),
+                new Vector2(-(Cave2Displace.X % 1000f),
                 - Cave2Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite2.Width, Sprites.bgStalactite2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite2.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite2,
-                new Vector2((float)-(Cave2Displace.X % 1000f) + 1000,
+                new Vector2(-(Cave2Displace.X % 1000f) + 1000,
                 - Cave2Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite2.Width, Sprites.bgStalactite2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite2.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite1,
-                new Vector2((float)-(Cave1Displace.X % 1000f),
+                new Vector2(-(Cave1Displace.X % 1000f),
                 - Cave1Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite1.Width, Sprites.bgStalactite1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgStalactite1,
-                new Vector2((float)-(Cave1Displace.X % 1000f) + 1000,
+                new Vector2(-(Cave1Displace.X % 1000f) + 1000,
                 - Cave1Displace.Y),
                 new Rectangle(0, 0, Sprites.bgStalactite1.Width, Sprites.bgStalactite1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgStalactite1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.caveCeiling,
-                new Vector2((float)-(Cave1Displace.X % 1000f),
+                new Vector2(-(Cave1Displace.X % 1000f),
                 - Cave1Displace.Y - 320),
                 new Rectangle(0, 0, Sprites.caveCeiling.Width, Sprites.caveCeiling.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.caveCeiling.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.caveCeiling,
-                new Vector2((float)-(Cave1Displace.X % 1000f) + 1000,
+                new Vector2(-(Cave1Displace.X % 1000f) + 1000,
                 - Cave1Displace.Y - 320),
                 new Rectangle(0, 0, Sprites.caveCeiling.Width, Sprites.caveCeiling.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.caveCeiling.Width, SpriteEffects.None, 0);
@@ -970,37 +970,37 @@ namespace SquidgetSnatcher
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceMountain2,
-                new Vector2((float)-(Mountain2Displace.X % 1000f),
+                new Vector2(-(Mountain2Displace.X % 1000f),
                 - Mountain2Displace.Y),
                 new Rectangle(0, 0, Sprites.bgIceMountain2.Width, Sprites.bgIceMountain2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceMountain2.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceMountain2,
-                new Vector2((float)-(Mountain2Displace.X % 1000f) + 1000,
+                new Vector2(-(Mountain2Displace.X % 1000f) + 1000,
                 - Mountain2Displace.Y),
                 new Rectangle(0, 0, Sprites.bgIceMountain2.Width, Sprites.bgIceMountain2.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceMountain2.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceMountain1,
-                new Vector2((float)-(Mountain1Displace.X % 1000f),
+                new Vector2(-(Mountain1Displace.X % 1000f),
                 - Mountain1Displace.Y),
                 new Rectangle(0, 0, Sprites.bgIceMountain1.Width, Sprites.bgIceMountain1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceMountain1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceMountain1,
-                new Vector2((float)-(Mountain1Displace.X % 1000f) + 1000,
+                new Vector2(-(Mountain1Displace.X % 1000f) + 1000,
                 - Mountain1Displace.Y),
                 new Rectangle(0, 0, Sprites.bgIceMountain1.Width, Sprites.bgIceMountain1.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceMountain1.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceClouds,
-                new Vector2((float)-((IceCloudDisplace.X + CloudDisplace.X) % 1000f),
+                new Vector2(-((IceCloudDisplace.X + CloudDisplace.X) % 1000f),
                 - IceCloudDisplace.Y), 
                 new Rectangle(0, 0, Sprites.bgIceClouds.Width, Sprites.bgIceClouds.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceClouds.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.bgIceClouds,
-                new Vector2((float)-((IceCloudDisplace.X + CloudDisplace.X) % 1000f) + 1000,
+                new Vector2(-((IceCloudDisplace.X + CloudDisplace.X) % 1000f) + 1000,
                 - IceCloudDisplace.Y),
                 new Rectangle(0, 0, Sprites.bgIceClouds.Width, Sprites.bgIceClouds.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.bgIceClouds.Width, SpriteEffects.None, 0);
@@ -1009,26 +1009,26 @@ namespace SquidgetSnatcher
         public void DrawCloud(SpriteBatch sprite)
         {
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f),
-                    (float)-(SkyDisplace.Y % 600f)),
+                new Vector2(-(SkyDisplace.X % 1000f),
+                    -(SkyDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f) + 1000,
-                    (float)-(SkyDisplace.Y % 600f)),
+                new Vector2(-(SkyDisplace.X % 1000f) + 1000,
+                    -(SkyDisplace.Y % 600f)),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f),
-                    (float)-(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
+                new Vector2(-(SkyDisplace.X % 1000f),
+                    -(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.backgroundSky,
-                new Vector2((float)-(SkyDisplace.X % 1000f) + 1000,
-                    (float)-(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
+                new Vector2(-(SkyDisplace.X % 1000f) + 1000,
+                    -(SkyDisplace.Y % 600f) - Sprites.backgroundSky.Height),
                 new Rectangle(0, 0, Sprites.backgroundSky.Width, Sprites.backgroundSky.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.backgroundSky.Width, SpriteEffects.None, 0);
         }
@@ -1036,22 +1036,22 @@ namespace SquidgetSnatcher
         public void DrawVolcano(SpriteBatch sprite)
         {
             sprite.Draw(Sprites.lavaback,
-                new Vector2((float)-(Lava2Displace.X % 1000f), 0),
+                new Vector2(-(Lava2Displace.X % 1000f), 0),
                 new Rectangle(0, 0, Sprites.lavaback.Width, Sprites.lavaback.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavaback.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.lavaback,
-                new Vector2((float)-(Lava2Displace.X % 1000f) + 1000, 0),
+                new Vector2(-(Lava2Displace.X % 1000f) + 1000, 0),
                 new Rectangle(0, 0, Sprites.lavaback.Width, Sprites.lavaback.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavaback.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.lavafront,
-                new Vector2((float)-(Lava1Displace.X % 1000f), 0),
+                new Vector2(-(Lava1Displace.X % 1000f), 0),
                 new Rectangle(0, 0, Sprites.lavafront.Width, Sprites.lavafront.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavafront.Width, SpriteEffects.None, 0);
 
             sprite.Draw(Sprites.lavafront,
-                new Vector2((float)-(Lava1Displace.X % 1000f) + 1000, 0),
+                new Vector2(-(Lava1Displace.X % 1000f) + 1000, 0),
                 new Rectangle(0, 0, Sprites.lavafront.Width, Sprites.lavafront.Height),
                 Color.White, 0, new Vector2(0, 0), 1000f / Sprites.lavafront.Width, SpriteEffects.None, 0);
         }
@@ -1364,7 +1364,7 @@ namespace SquidgetSnatcher
             Mountain2Displace = Cave2Displace = new Vector2(tmp.X * 1.0f / 10.0f, tmp.Y / 20.0f);
             Cave3Displace = new Vector2(tmp.X * 1.0f / 20.0f, tmp.Y / 40.0f);
             SkyDisplace = CaveWallDisplace = Lava2Displace = new Vector2(tmp.X * 1.0f / 50.0f, tmp.Y / 100.0f);
-            CloudDisplace = new Vector2(CloudDisplace.X + (float)gameTime * 5.0f, tmp.Y / 100.0f);
+            CloudDisplace = new Vector2(CloudDisplace.X + gameTime * 5.0f, tmp.Y / 100.0f);
 
         }
         #endregion
@@ -1403,8 +1403,7 @@ namespace SquidgetSnatcher
         {
             float newRangeStart = s.Body.GetPosition().X - s.rangeStart;
             float newRangeEnd = (s.rangeEnd - s.Body.GetPosition().X) + newRangeStart;
-            Vector2 vector2 = P2M * s.Position;
-            SquidgetObject squid = new SquidgetObject(world, SquidgetObject.SquidgetState.TRANSFORMED, s.SquidColor, vector2, s.initPos, newRangeStart, newRangeEnd, s.canRespawn, s.SensorName, this);
+            SquidgetObject squid = new SquidgetObject(world, SquidgetObject.SquidgetState.TRANSFORMED, s.SquidColor, P2M * s.Position, s.initPos, newRangeStart, newRangeEnd, s.canRespawn, s.SensorName, this);
             squidgetLifeRowList.Add(squid);
             yellowSquidgetStickList.Add(squid);
         }

@@ -112,8 +112,8 @@ namespace SquidgetSnatcher
 
         public void addNormalShape(Vector2 pos)
         {
-            float boxWidth = (float)(100f * (scale / SceneWorld.P2M)) / 2;
-            float boxHeight = (float)(150f * (scale / SceneWorld.P2M)) / 2;
+            float boxWidth = 100f * (scale / SceneWorld.P2M) / 2;
+            float boxHeight = 150f * (scale / SceneWorld.P2M) / 2;
 
             PolygonDef boxDef = new PolygonDef();
             boxDef.SetAsBox(boxWidth, boxHeight);
@@ -147,20 +147,20 @@ namespace SquidgetSnatcher
             switch (color)
             {
                 case SquidgetColor.RED:
-                    boxWidth = (float)(120f * (scale / SceneWorld.P2M)) / 2;
-                    boxHeight = (float)(14f * (scale / SceneWorld.P2M)) / 2;
+                    boxWidth = 120f * (scale / SceneWorld.P2M) / 2;
+                    boxHeight = 14f * (scale / SceneWorld.P2M) / 2;
                     break;
                 case SquidgetColor.YELLOW:
-                    boxWidth = (float)(150f * (scale / SceneWorld.P2M)) / 2;
-                    boxHeight = (float)(110f * (scale / SceneWorld.P2M)) / 2;
+                    boxWidth = 150f * (scale / SceneWorld.P2M) / 2;
+                    boxHeight = 110f * (scale / SceneWorld.P2M) / 2;
                     break;
                 case SquidgetColor.BLUE:
-                    boxWidth = (float)(420f * (scale / SceneWorld.P2M)) / 2;
-                    boxHeight = (float)(100f * (scale / SceneWorld.P2M)) / 2;
+                    boxWidth = 420f * (scale / SceneWorld.P2M) / 2;
+                    boxHeight = 100f * (scale / SceneWorld.P2M) / 2;
                     break;
                 default:
-                    boxWidth = (float)(120f * (scale / SceneWorld.P2M)) / 2;
-                    boxHeight = (float)(150f * (scale / SceneWorld.P2M)) / 2;
+                    boxWidth = 120f * (scale / SceneWorld.P2M) / 2;
+                    boxHeight = 150f * (scale / SceneWorld.P2M) / 2;
                     break;
             }            
 
