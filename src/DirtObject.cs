@@ -74,10 +74,10 @@ namespace SquidgetSnatcher
             float halfWidth = width * cols * 0.015f;
             float halfHeight = height * rows * 0.015f / 2;
             Vector2 squidPos = Utils.Convert(s.Body.GetPosition());
-            Vector2 basketPos = Utils.Convert(this.Body.GetPosition());
-            if (squidPos.X > basketPos.X + halfWidth)
+            Vector2 dirtPos = Utils.Convert(this.Body.GetPosition());
+            if (squidPos.X > dirtPos.X + halfWidth)
                 return true;
-            if (squidPos.X < basketPos.X - halfWidth)
+            if (squidPos.X < dirtPos.X - halfWidth)
                 return true;
             return false;
         }

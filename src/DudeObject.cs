@@ -271,10 +271,10 @@ namespace SquidgetSnatcher
             dudeTexture = getTexture();
             LastDirection = FacingRight;
 
-            bool test = false;
+            bool throwAnimating = false;
             if ((State != DudeState.STATE_THROWING) && (!initMousePos.Equals(new Vector2(0, 0))))
             {
-                test = true;
+                throwAnimating = true;
                 if (AnimationFrame != END_FRAME_THROW)
                 {
                     throwStep++;
@@ -296,14 +296,14 @@ namespace SquidgetSnatcher
                 netWindupFrame = (int) (power / 1.25f);
             }
 
-            else if (((State != DudeState.STATE_CATCHING && State != DudeState.STATE_RUNNING) || (State == DudeState.STATE_RUNNING && test)) &&
+            else if (((State != DudeState.STATE_CATCHING && State != DudeState.STATE_RUNNING) || (State == DudeState.STATE_RUNNING && throwAnimating)) &&
                             ((State == DudeState.STATE_THROWING) || (initMousePos.Equals(new Vector2(0, 0)))))
             {
                 runStep = 0;
                 catchStep = 0;
                 AnimationFrame = START_FRAME; // reset back to first frame if not catching or running
             }
-            else if (State == DudeState.STATE_RUNNING && !test)
+            else if (State == DudeState.STATE_RUNNING && !throwAnimating)
             {
                 runStep++;
                 if (runStep > MAX_STEP)
@@ -391,7 +391,7 @@ namespace SquidgetSnatcher
                 rectangle.X = 0; rectangle.Y = 0; rectangle.Width = dudeTexture.Width; rectangle.Height = dudeTexture.Height;
                 SpriteBatch batch = GameEngine.Instance.spriteBatch;
                 SpriteEffects facing = FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally;
-                bool test = true;
+                bool drawNet = true;
                 Vector2 netPosStand; 
                 Vector2 netPosThrowing;
                 if (FacingRight)
@@ -484,7 +484,7 @@ namespace SquidgetSnatcher
                     origin = new Vector2(218, 268);
                     rectangle.X = (AnimationFrame % END_FRAME_THROW + 1) * SECTORWIDTH_THROW;
                     rectangle.Width = SECTORWIDTH_THROW;
-                    test = false;
+                    drawNet = false;
                 }
                 if (State == DudeState.STATE_THROWING)
                 {
@@ -495,10 +495,10 @@ namespace SquidgetSnatcher
                     batch.Begin();
                     batch.Draw(Sprites.netThrowing, (Position + netPosThrowing) * SceneWorld.P2M - scene.cameraPos, windup, Color.White, 0.0f, netOrigin, DUDE_SCALE, facing, 1.0f);
                     batch.End();
-                    test = false;
+                    drawNet = false;
                 }
 
-                if (test == true)
+                if (drawNet == true)
                 {
                     batch.Begin();
                     batch.Draw(Sprites.netTexture, (Position + netPosStand) * SceneWorld.P2M - scene.cameraPos, null, Color.White, rot, netOrigin, 0.2f, facing, 1.0f);

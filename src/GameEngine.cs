@@ -1557,12 +1557,12 @@ namespace SquidgetSnatcher
             else if (state == GameState.INTRO)
             {
                 spriteBatch.Begin();
-                // Fade brightness for screens 1-5. test rises by 2.55 per frame, from 0 to 255
-                // over the first 100 frames; test2 falls from 255 once screenTime passes 200. At
-                // screenTime 50, test is 127.5 truncated to 127. At screenTime 250, test2 is 255
+                // Fade brightness for screens 1-5. fadeIn rises by 2.55 per frame, from 0 to 255
+                // over the first 100 frames; fadeOut falls from 255 once screenTime passes 200. At
+                // screenTime 50, fadeIn is 127.5 truncated to 127. At screenTime 250, fadeOut is 255
                 // minus 127.5, also 127, and it reaches 0 at 300.
-                int test = (int)MathHelper.Clamp(screenTime * (255f / 100f), 0, 255);
-                int test2 = (int)MathHelper.Clamp(255 - ((screenTime - SCREENTIME7) * (255f / 100f)), 0, 255);
+                int fadeIn = (int)MathHelper.Clamp(screenTime * (255f / 100f), 0, 255);
+                int fadeOut = (int)MathHelper.Clamp(255 - ((screenTime - SCREENTIME7) * (255f / 100f)), 0, 255);
                 switch (introScreen)
                 {
                     case 1:
@@ -1571,11 +1571,11 @@ namespace SquidgetSnatcher
                         // from black and out to black.
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(fadeIn, fadeIn, fadeIn));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro1, new Vector2(0, 0), null, new Color(fadeOut, fadeOut, fadeOut));
                         }
                         else
                         {
@@ -1588,11 +1588,11 @@ namespace SquidgetSnatcher
                     case 2:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(fadeIn, fadeIn, fadeIn));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro2, new Vector2(0, 0), null, new Color(fadeOut, fadeOut, fadeOut));
                         }
                         else
                         {
@@ -1603,11 +1603,11 @@ namespace SquidgetSnatcher
                     case 3:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(fadeIn, fadeIn, fadeIn));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro3, new Vector2(0, 0), null, new Color(fadeOut, fadeOut, fadeOut));
                         }
                         else
                         {
@@ -1618,11 +1618,11 @@ namespace SquidgetSnatcher
                     case 4:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(fadeIn, fadeIn, fadeIn));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro4, new Vector2(0, 0), null, new Color(fadeOut, fadeOut, fadeOut));
                         }
                         else
                         {
@@ -1633,11 +1633,11 @@ namespace SquidgetSnatcher
                     case 5:
                         if (screenTime <= 100)
                         {
-                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(test, test, test));
+                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(fadeIn, fadeIn, fadeIn));
                         }
                         else if (screenTime >= SCREENTIME7)
                         {
-                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(test2, test2, test2));
+                            spriteBatch.Draw(Sprites.intro5, new Vector2(0, 0), null, new Color(fadeOut, fadeOut, fadeOut));
                         }
                         else
                         {
@@ -1779,14 +1779,14 @@ namespace SquidgetSnatcher
         }
         /// <summary>
         /// Draws the current credits slide with the same grey-tint fades as the intro, driven by
-        /// endScreenTime. test rises from 0 to 255 over 100 frames and test2 falls from 255 to 0.
+        /// endScreenTime. fadeIn rises from 0 to 255 over 100 frames and fadeOut falls from 255 to 0.
         /// The method ends by drawing the cursor, which also keeps mousePosition current for the
         /// click on the last slide.
         /// </summary>
         public void DrawCredits()
         {
-            int test = (int)MathHelper.Clamp(endScreenTime * (255f / 100f), 0, 255);
-            int test2 = (int)MathHelper.Clamp(255 - (endScreenTime * (255f / 100f)), 0, 255);
+            int fadeIn = (int)MathHelper.Clamp(endScreenTime * (255f / 100f), 0, 255);
+            int fadeOut = (int)MathHelper.Clamp(255 - (endScreenTime * (255f / 100f)), 0, 255);
             Rectangle source;
             source = new Rectangle();
             spriteBatch.Begin();
@@ -1808,16 +1808,16 @@ namespace SquidgetSnatcher
                     source.Y = Sprites.end1.Height / 2;
                     source.Width = Sprites.end1.Width / 2;
                     source.Height = Sprites.end1.Height / 2;
-                    spriteBatch.Draw(Sprites.end1, new Vector2(0, 0), source, new Color(test2, test2, test2), 0, new Vector2(0, 0), 2, SpriteEffects.None, 0);
+                    spriteBatch.Draw(Sprites.end1, new Vector2(0, 0), source, new Color(fadeOut, fadeOut, fadeOut), 0, new Vector2(0, 0), 2, SpriteEffects.None, 0);
                     break;
                 case 2:
                     source.X = 0;
                     source.Y = 0;
                     source.Width = Sprites.end1.Width;
                     source.Height = Sprites.end1.Height;
-                    // end2 fades in here using the rising test value. Screens 3 to 6 show it at
-                    // full brightness, and screen 7 fades it out with test2.
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(test, test, test), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+                    // end2 fades in here using the rising fadeIn value. Screens 3 to 6 show it at
+                    // full brightness, and screen 7 fades it out with fadeOut.
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(fadeIn, fadeIn, fadeIn), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
                     break;
                 case 3:
                     spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), null, Color.White);
@@ -1836,7 +1836,7 @@ namespace SquidgetSnatcher
                     source.Y = 0;
                     source.Width = Sprites.end1.Width;
                     source.Height = Sprites.end1.Height;
-                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(test2, test2, test2), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(Sprites.end2, new Vector2(0, 0), source, new Color(fadeOut, fadeOut, fadeOut), 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
                     break;
                 case 8:
                     spriteBatch.Draw(Sprites.endCredits, new Vector2(0, 0), null, Color.White);

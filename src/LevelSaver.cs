@@ -118,8 +118,8 @@ namespace SquidgetSnatcher
                 // range is how far the squidget sits to the right of its left bound, and max is
                 // the full span, both in physics units. With Position.X 5, rangeStart 3 and
                 // rangeEnd 9, range is 2 and max is 9 − 5 + 2 = 6.
-                float rangeStart = squidget.Position.X - squidget.rangeStart;
-                float max = squidget.rangeEnd - squidget.Position.X + rangeStart;
+                float range = squidget.Position.X - squidget.rangeStart;
+                float max = squidget.rangeEnd - squidget.Position.X + range;
                 // Any colour not listed in the switch is saved as yellow.
                 string color = "yellow";
                 switch (squidget.SquidColor)
@@ -138,7 +138,7 @@ namespace SquidgetSnatcher
                 writer.WriteStartElement("squidget");
                 writer.WriteElementString("x", (squidget.Position.X * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("y", (squidget.Position.Y * SceneWorld.P2M).ToString(CultureInfo.InvariantCulture));
-                writer.WriteElementString("range", rangeStart.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("range", range.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("max", max.ToString(CultureInfo.InvariantCulture));
                 // bool.ToString writes the text True or False.
                 writer.WriteElementString("respawn", squidget.Respawn.ToString());

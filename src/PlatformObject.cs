@@ -76,12 +76,12 @@ namespace SquidgetSnatcher
         {
             float halfWidth = width * size * 0.015f / 2;
             Vector2 squidPos = Utils.Convert(s.Body.GetPosition());
-            Vector2 basketPos = Utils.Convert(this.Body.GetPosition());
-            if (squidPos.Y > basketPos.Y)
+            Vector2 platformPos = Utils.Convert(this.Body.GetPosition());
+            if (squidPos.Y > platformPos.Y)
                 return true;
-            if (squidPos.X > basketPos.X + halfWidth)
+            if (squidPos.X > platformPos.X + halfWidth)
                 return true;
-            if (squidPos.X < basketPos.X - halfWidth)
+            if (squidPos.X < platformPos.X - halfWidth)
                 return true;
             return false;
         }
