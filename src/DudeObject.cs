@@ -501,7 +501,7 @@ namespace SquidgetSnatcher
                 if (drawNet == true)
                 {
                     batch.Begin();
-                    batch.Draw(Sprites.netTexture, (Position + netPosStand) * SceneWorld.P2M - scene.cameraPos, null, Color.White, rot, netOrigin, 0.2f, facing, 1.0f);
+                    batch.Draw(Sprites.netTexture, (Position + netPosStand) * SceneWorld.P2M - scene.cameraPos, null, Color.White, rot, netOrigin, NetObject.NET_SCALE, facing, 1.0f);
                     batch.End();
                 }
                 batch.Begin();

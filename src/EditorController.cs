@@ -784,10 +784,10 @@ namespace SquidgetSnatcher
             Vector2 spriteOrig = new Vector2(Sprites.basket.Width / 2, Sprites.basket.Height / 2);
             spriteBatch.Begin();
             spriteBatch.Draw(Sprites.basket, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig, 1.0f, SpriteEffects.None, 1.0f);
-            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(-70, 235), 1.0f, SpriteEffects.None, 1.0f);
-            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(-70, 435), 1.0f, SpriteEffects.None, 1.0f);
-            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(-70, 635), 1.0f, SpriteEffects.None, 1.0f);
-            spriteBatch.Draw(Sprites.basketHandle, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(0, 45), 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(BasketObject.ROPE_OFFSET_X, BasketObject.ROPE_OFFSET_Y), 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(BasketObject.ROPE_OFFSET_X, 435), 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(Sprites.rope, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(BasketObject.ROPE_OFFSET_X, 635), 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(Sprites.basketHandle, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig + new Vector2(0, BasketObject.HANDLE_OFFSET), 1.0f, SpriteEffects.None, 1.0f);
             spriteBatch.End();
         }
 
@@ -805,7 +805,7 @@ namespace SquidgetSnatcher
             SpriteBatch spriteBatch = GameEngine.Instance.spriteBatch;
             Vector2 spriteOrig = new Vector2(Sprites.door.Width / 2, Sprites.door.Height / 2);
             spriteBatch.Begin();
-            spriteBatch.Draw(Sprites.door, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig, 0.5f, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(Sprites.door, pos - scene.cameraPos, null, Color.White, 0.0f, spriteOrig, DoorObject.DOOR_SCALE, SpriteEffects.None, 1.0f);
             spriteBatch.End();
         }
 
