@@ -621,7 +621,7 @@ namespace SquidgetSnatcher
         public bool isClickInGame()
         {
             return (!initMousePos.Equals(Vector2.Zero) || (mousePos.X > 105 && 
-                  mousePos.X < 1000 && mousePos.Y > 0 && mousePos.Y < 600));
+                  mousePos.X < GameEngine.GAME_WIDTH && mousePos.Y > 0 && mousePos.Y < GameEngine.GAME_HEIGHT));
         }
 
         public DudeState determineState()
